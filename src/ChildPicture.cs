@@ -1,0 +1,45 @@
+using System.Drawing;
+
+using Common;
+
+public class ChildPicture
+{
+    private static Image empty_;
+    const string Section = "kdapic";
+
+    public static Image Empty
+    {
+        get
+        {
+            if (empty_ == null) empty_ = new Bitmap(200, 200);
+            return empty_;
+        }
+    }
+
+    static string getuid(uint child)
+    {
+        return "kda" + child.ToString();
+    }
+
+    public static Image Get(uint child)
+    {
+        var uid = getuid(child);
+        if (child > 0)
+        {
+            var obj = FileNetworkItem.Get(Section, uid, false, true, null);
+            return obj != null ? obj.AsImage : Empty;
+        }
+        return null;
+    }
+
+    public static bool Save(uint child, string path)
+    {
+        var uid = getuid(child);
+        if (child > 0)
+        {
+            var obj = FileNetworkItem.Save(path, Section, false, true, uid, null);
+            return obj != null ? obj.AsImage != null : false;
+        }
+        return false;
+    }
+}

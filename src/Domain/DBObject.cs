@@ -1,0 +1,17 @@
+using CMN = TELBELIACommon;
+using Sql = GenericSqlProvider;
+using System.Data;
+
+
+public class DBObject : Sql.IdObject<DBObject>
+{
+    public override bool InitMembers(IDbConnection conn, IDbTransaction tran)
+    {
+        return true;
+    }
+
+    public override bool Read(IDataReader r)
+    {
+        return ReadAllMembers(r);
+    }
+}
