@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 
-using Sql;
+using static Sql;
 using TELBELIA.Persistence.ChildCare;
 using TELBELIA.DomainModel.ChildCare;
 
@@ -507,9 +507,9 @@ public class ClientOld : IdObject<ClientOld>
         for (int i = 0; i < dates.Count; i++)
             foreach (OperationOld oper in odict[dates[i]])
             {
-                if (oper.Date <= dt && (oper.OperationType == OperationOld.Type.ChangedProgram ||
-                    oper.OperationType == OperationOld.Type.ChangedIndigent ||
-                    oper.OperationType == OperationOld.Type.ChangedFee))
+                if (oper.Date <= dt && (oper.OperationType == OperationOld.Type.EligibilityF ||
+                    oper.OperationType == OperationOld.Type.EligibilityR ||
+                    oper.OperationType == OperationOld.Type.EligibilityP))
                     result = oper.OperationType;
             }
         return result;
@@ -524,9 +524,9 @@ public class ClientOld : IdObject<ClientOld>
         for (int i = 0; i < dates.Count; i++)
             foreach (OperationOld oper in odict[dates[i]])
             {
-                if (oper.Date <= dt && (oper.OperationType == OperationOld.Type.ChangedProgram ||
-                    oper.OperationType == OperationOld.Type.ChangedIndigent ||
-                    oper.OperationType == OperationOld.Type.ChangedFee))
+                if (oper.Date <= dt && (oper.OperationType == OperationOld.Type.EligibilityF ||
+                    oper.OperationType == OperationOld.Type.EligibilityR ||
+                    oper.OperationType == OperationOld.Type.EligibilityP))
                     result = oper;
             }
         return result;
@@ -615,6 +615,7 @@ public class ClientOld : IdObject<ClientOld>
     }
     #endregion
     public string Code { get { return getString("code"); } set { @set("code", value); } }
+    public string Schedule { get { return getString("schedule"); } set { @set("schedule", value); } }
 
     public string FatherName { get { return getString("FatherName"); } set { @set("FatherName", value); } }
     public string MotherName { get { return getString("MotherName"); } set { @set("MotherName", value); } }

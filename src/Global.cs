@@ -5,7 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Timers;
-using pdf;
+
 using System.IO;
 using CMN;
 using System.Data;
@@ -75,7 +75,7 @@ public class Global
 									DBUtils.Password = s[2];
 								}
 								break;
-							case "database": DBUtils.DataBase = pair[1]; break;
+							case "database": DBUtils.DataBase = DataBase = pair[1]; break;
 								
 						}
 					}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using Sql;
+using static Sql;
 using CMN;
 using TELBELIA.Persistence.ChildCare;
 using TELBELIA.DomainModel.ChildCare;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CMN;
-using Sql;
+using static Sql;
 using System.Data;
 using TELBELIA.Persistence.ChildCare;
 using TELBELIA.DomainModel.ChildCare;

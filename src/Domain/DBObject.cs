@@ -1,5 +1,3 @@
-using CMN = TELBELIACommon;
-using Sql = GenericSqlProvider;
 using System.Data;
 
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-using utils;
+
 
 public class Sql
 {
@@ -242,7 +242,7 @@ public class Sql
         public UInt32 Id { get { return id_; } }
 
         // custom(Added) members placed here. key can be multi level list of names resolved into object tree. e.g 'post.table.value'
-        protected Dictionary<string, object> values_ = new Dictionary<string, object>(); // custom members
+        protected Dictionary<string, object> values_ = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase); // custom members
 
         public IdObject(UInt32 id) { id_ = id; }
         public IdObject() { }

@@ -17,7 +17,7 @@ public class SqlMacros
         return cmd;
     }
 
-    public static IDbCommand QueryCommand(string query, IDbConnection conn, IDbTransaction tran)
+    public static IDbCommand QueryCommand(string query, IDbConnection conn, IDbTransaction tran = null)
     {
         IDbCommand cmd = conn.CreateCommand();
         cmd.CommandType = CommandType.Text;
