@@ -50,7 +50,8 @@ namespace ChildCare.Tests
                 Assert.True(c.InGroup(2, Mon));
                 Assert.False(c.InGroup(2, Mon.AddDays(-1)));
                 Assert.True(c.InGroup(2, Mon.AddDays(-3), Mon));
-                Assert.Equal(3, c.AgeOnDate(new DateTime(2026, 3, 11)));
+                Assert.Equal(3, c.AgeOnDate(new DateTime(2026, 3, 1)));
+                Assert.Equal(4, c.AgeOnDate(new DateTime(2026, 3, 11)));
                 Assert.Equal(2, c.Plans.Count);
             }
             Assert.True(ClientHoldFacade.Instance.OnHold(Conn, 1, new DateTime(2026, 1, 12)));
