@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
-using TELBELIA.Common;
 using RepTable;
 
 namespace Reports

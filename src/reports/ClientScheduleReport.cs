@@ -16,7 +16,7 @@ namespace Reports
         {
             for (var d = from; d <= to; d = d.AddDays(1))
             {
-                var weekday = ((1+(int)d.DayOfWeek) % 7);
+                var weekday = ((6+(int)d.DayOfWeek) % 7);
                 ++totalWeeks[weekday];
             }
 

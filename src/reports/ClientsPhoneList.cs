@@ -33,7 +33,7 @@ namespace Reports
 
         List<List<string>> records_ = new List<List<string>>();
 
-        public ClientsPhoneList() : base("Client's phones") { }
+        public ClientsPhoneList() : base("Client's phones") { doc_.DefaultPageSettings.Landscape = true; }
 
         public override bool PreloadData(IDbConnection conn)
         {

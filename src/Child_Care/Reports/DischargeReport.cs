@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using Sql;
+using static Sql;
 using System.Drawing;
 using System.Drawing.Printing;
-using KDC.Report.PrintService.Common;
+using TELBELIA.Report.PrintService.Common;
 
 namespace Reports
 {
-    public class DischargeReport : Reports.PrintReport
+    public class DischargeReport : PrintReport
     {
         protected DateTime from_, to_;
         protected Sql.BaseObject<DBObject>.List_t clients_ = new Sql.BaseObject<DBObject>.List_t();
@@ -34,7 +34,7 @@ namespace Reports
             to_ = Filter.DateTo.Date;
 
             return
-                BaseObject<DBObject>.LoadList(SqlMacros.QueryCommand("select o.comment as reason, o.date as dcdate,c.* from clients c inner join operations o on o.client = c.id where o.oper = 2 and o.date between " +
+                BaseObject<DBObject>.LoadList(SqlMacros.QueryCommand("select o.comment as reason, o.date as dcdate,c.* from clients c inner join operations o on o.client = c.id where o.type = 2 and o.date between " +
                     SqlMacros.SqlValue(Filter.DateFrom) + " and " + SqlMacros.SqlValue(Filter.DateTo) + " order by c.lastname,c.firstname", conn),
                 clients_);
         }
@@ -136,7 +136,7 @@ namespace Reports
         }
     }
 
-    public class SummaryBalanceReport : KDC.Report.PrintService.Common.Document
+    public class SummaryBalanceReport : TELBELIA.Report.PrintService.Common.Document
     {
         protected DateTime from_, to_;
         public override string Name

@@ -6,7 +6,7 @@ using System.Drawing.Printing;
 
 using RepTable;
 
-using Sql;
+using static Sql;
 
 using TELBELIA.Persistence.ChildCare;
 
@@ -193,13 +193,14 @@ namespace Reports
 				double amountc = 0;
 				for (int xx = 0; xx < weeks_; xx++)
 				{
-					DateTime from = dt_.AddDays(1 + 7 * xx);
+					DateTime from = dt_.AddDays(7 * xx);
 					WeeklyInvoice wi_ = invoices_.ContainsKey(c.Id) && invoices_[c.Id].ContainsKey(from) ? invoices_[c.Id][from]: null;
 					string v=" ";
 					string sty = "align:left";
 					if (wi_ != null)
 					{
 						v = "due: "+(wi_.DueClient+wi_.DuePayer);
+						amount += wi_.PaidClient + wi_.PaidPayer; amountc += wi_.DueClient + wi_.DuePayer;
                         v += ", paid: "+(wi_.PaidClient+wi_.PaidPayer);
                         if(wi_.BalancePayer+wi_.BalanceClient>0) sty += ";cellBackColor:lightgreen";
 						else if(wi_.BalancePayer+wi_.BalanceClient<0) sty += ";cellBackColor:yellow";

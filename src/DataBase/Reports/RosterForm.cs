@@ -6,7 +6,7 @@ using System.Drawing.Printing;
 
 using RepTable;
 
-using Sql;
+using static Sql;
 
 using TELBELIA.Persistence.ChildCare;
 

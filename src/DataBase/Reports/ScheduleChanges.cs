@@ -4,7 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Printing;
 
-using Sql;
+using static Sql;
 using RepTable;
 
 namespace Reports

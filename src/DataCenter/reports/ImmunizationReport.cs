@@ -4,9 +4,8 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
-using TELBELIA.Common;
 using RepTable;
-using Sql;
+using static Sql;
 
 namespace Reports
 {

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using TELBELIA.Report.Excel;
 using TELBELIA.Report.PrintService.Common;
-using TELBELIA.Report.PrintService.PDF;
-using TELBELIA.Report.PrintService.Print;
 using System.Windows.Forms;
 using System.ComponentModel;
-using WeeklyInvoice;
+using static WeeklyInvoice;
 
 namespace Reports
 {

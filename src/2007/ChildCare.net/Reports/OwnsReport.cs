@@ -1,17 +1,12 @@
 using TELBELIA.Persistence.ChildCare;
-using TELBELIA.Report.ChildCare.ClientPerformance;
-using TELBELIA.Report.Common;
-using ReportViewer.Printer;
-using Sql;
+using static Sql;
 using System;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Linq;
 using System.Windows.Forms;
-using TELBELIA.Report.Performance;
-using utils;
-using WeeklyInvoice;
+using static WeeklyInvoice;
 
 namespace Reports
 {

@@ -2,7 +2,7 @@ using TELBELIA.Report.PrintService.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WeeklyInvoice;
+using static WeeklyInvoice;
 
 namespace Reports
 {

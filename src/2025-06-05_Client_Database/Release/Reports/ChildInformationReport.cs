@@ -1,6 +1,6 @@
 using TELBELIA.Report;
 using TELBELIA.Report.PrintService.Common;
-using TELBELIA.Report.PrintService.Implementations.Pdf;
+using PrintService = TELBELIA.Report.PrintService;
 		
 
 

@@ -164,7 +164,6 @@ namespace Reports
                         t.Add(5, row, new object[] {img});
                     }
 				}
-			}
             for (int rowCount = 0; rowCount < t.Rows.Count; rowCount++)
             {
                 for (int cnt1 = 0; cnt1 < t.Columns.Count; cnt1++)
@@ -174,6 +173,7 @@ namespace Reports
                 t.Rows[rowCount].Height = 0.5F;
 
             }
+			}
 
 		}
 
@@ -357,7 +357,6 @@ namespace Reports
                         t.Add(5, row, new object[] { img });
                     }
                 }
-            }
             for (int rowCount = 0; rowCount < t.Rows.Count; rowCount++)
             {
                 for (int cnt1 = 0; cnt1 < t.Columns.Count; cnt1++)
@@ -366,6 +365,7 @@ namespace Reports
                 }
                 t.Rows[rowCount].Height = 0.5F;
 
+            }
             }
 
         }

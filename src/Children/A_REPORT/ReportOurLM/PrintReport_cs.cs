@@ -7,8 +7,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.IO;
 using System.Drawing.Text;
-using CMN = TELBELIACommon;
-using Sql = GenericSqlProvider;
 using System.Data;
 using TELBELIA.Report.PrintService.Common;
 using TELBELIA.Report.PrintService.Pdf;
@@ -77,11 +75,13 @@ public class PrintReport : IReportWithFilter
         dialog_.Document = doc_;
 
         preview_.Document = doc_;
+        MonoPreview.HookPrint(preview_);
 
         doc_.PrintPage += new PrintPageEventHandler(doc__PrintPage);
 
         doc_.BeginPrint += new PrintEventHandler(doc__BeginPrint);
         doc_.EndPrint += new PrintEventHandler(doc__EndPrint1);
+        doc_.QueryPageSettings += (s, e) => { if (e.PageSettings.Landscape) { PaperSize p = e.PageSettings.PaperSize; e.PageSettings.PaperSize = new PaperSize(p.PaperName, p.Height, p.Width); e.PageSettings.Landscape = false; } }; // mono puts landscape pages on portrait paper: turn the paper instead
         dialog_.PrinterSettings.PrintToFile = false;
 
         doc_.DefaultPageSettings.Margins.Left = 50;
@@ -192,9 +192,9 @@ public class PrintReport : IReportWithFilter
             graphics.PageUnit = GraphicsUnit.Inch;
 
             graphics.Clear(Color.White);
-            PrintPage(e, graphics);
+            PrintPageEventArgs pe = new PrintPageEventArgs(graphics, e.MarginBounds, e.PageBounds, e.PageSettings); PrintPage(pe, graphics); e.HasMorePages = pe.HasMorePages; // the page drawn on the image
             graphics.Save();
-            pageImages_.Add(image);
+            pageImages_.Add(image); return; // not once more on the printer
         }
 
         if (PrintToImage && !doc_.PrintController.IsPreview)

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CMN = TELBELIACommon;
-using Sql = GenericSqlProvider;
 using System.Windows.Forms;
 
 /// <summary>

@@ -9,6 +9,7 @@ using TELBELIA.DomainModel.ChildCare;
 using TELBELIA.Persistence.ChildCare;
 using TELBELIA.Report.PrintService.Common;
 using PrintService = TELBELIA.Report.PrintService;
+using Client = ClientOld;
 
 namespace Reports
 {
@@ -29,6 +30,11 @@ namespace Reports
 
         public AttendanceReportNEW()
         {
+        }
+
+        public AttendanceReportNEW(Group g, int year, int month, List<Client> clients, ClientVisitStorage visits, bool showAfterschool = false)
+        {
+            Init(g, year, month, clients, visits, showAfterschool);
         }
 
         public void Init(Group g, int year, int month, List<Client> clients, ClientVisitStorage visits, bool showAfterschool = false)

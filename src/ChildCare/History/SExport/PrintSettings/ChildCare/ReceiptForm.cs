@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using TELBELIA.Report.PrintService.Common;
-using Sql = GenericSqlProvider;
 
 
 public class ReceiptForm : Document

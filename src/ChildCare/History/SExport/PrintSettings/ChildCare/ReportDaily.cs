@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using TELBELIA.Report.PrintService.Common;
-using Sql = GenericSqlProvider;
 
 
 public class DailyReport : Document
