@@ -7,7 +7,7 @@ export DEBIAN_FRONTEND=noninteractive
 
 missing=""
 for pc in mono-complete:mono xvfb:Xvfb xauth:xauth mariadb-server:mysqld cups:cupsd \
-          imagemagick:import poppler-utils:pdftoppm xdotool:xdotool; do
+          imagemagick:import poppler-utils:pdftoppm xdotool:xdotool xdg-utils:xdg-open openbox:openbox; do
   command -v "${pc#*:}" >/dev/null || missing="$missing ${pc%%:*}"
 done
 for p in libgdiplus printer-driver-cups-pdf; do
@@ -43,12 +43,13 @@ if ! lpstat -r 2>/dev/null | grep -q 'scheduler is running'; then
 fi
 if ! lpstat -p PDF >/dev/null 2>&1; then
   echo "adding printer PDF"
-  lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd
+  lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd -o PageSize=Letter
   lpadmin -d PDF
 fi
 
 if ! DISPLAY=:99 xdotool getdisplaygeometry >/dev/null 2>&1; then
-  echo "starting Xvfb :99"
-  Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 &
+  echo "starting Xvfb :99 with a window manager"
+  Xvfb :99 -screen 0 1920x1080x24 >/dev/null 2>&1 &
   for i in $(seq 30); do DISPLAY=:99 xdotool getdisplaygeometry >/dev/null 2>&1 && break; sleep 1; done
+  DISPLAY=:99 openbox >/dev/null 2>&1 &
 fi

@@ -9,8 +9,8 @@ namespace Reports
 {
     public class CheckInReport : PrintReport
     {
-        DateTime dt_;
-        Sql.BaseObject<ClientOld>.List_t clients_;
+        protected DateTime dt_;
+        protected Sql.BaseObject<ClientOld>.List_t clients_ = new Sql.BaseObject<ClientOld>.List_t();
         public enum Types { PreK, Caps, OtherThenPreK };
 
         Types type_;
@@ -26,6 +26,7 @@ namespace Reports
         int currentClient = 0;
         float rowHeight = 0.22f;
         float sepWidth = 0.05f;
+        public CheckInReport() : base("Check In/Out") { doc_.DefaultPageSettings.Landscape = true; }
 
 
         public override bool PreloadData(IDbConnection conn)

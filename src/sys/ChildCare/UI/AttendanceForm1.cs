@@ -9,15 +9,12 @@ using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Diagnostics;
 using System.IO;
-using Sql;
+using static Sql;
 using CMN;
-using KDC.Persistence;
-using KDC.Persistence.ChildCare;
-using KDC.DomainModel;
-using KDC.DomainModel.ChildCare;
-using KDC.PDF.Report.iTextSharp.Report;
-using KDC.PDF.Report;
-using KDC.Report.WinFormsUI;
+using TELBELIA.Persistence;
+using TELBELIA.Persistence.ChildCare;
+using TELBELIA.DomainModel;
+using TELBELIA.DomainModel.ChildCare;
 using Utils;
 using Reports;
 using Common;
@@ -54,6 +51,8 @@ namespace UI
             from_ = from;
             to_ = to;
             chkMeals = new CheckBox[] {chkMeals0,chkMeals1,chkMeals2,chkMeals3,chkMeals4};
+            toolStrip1.Items.Add("Reports", null, (s, e) => new ReportsForm(clients_).ShowDialog());
+            toolStrip1.Items.Add("Clients", null, (s, e) => { var form = new ClientForm(); allClients_.ForEach(c => form.AddClient(c.Id)); if (allClients_.Count == 0 || form.LoadClient(allClients_[0].Id)) form.ShowDialog(); RefreshClients(); });
             MakeTable();
             Text = string.Format("{0}-{1}",DTime.ToMMddyyyy(from_,"/"),DTime.ToMMddyyyy(to_,"/"));
             cobGroup.Items.Add(GroupFacade.NullValue);
@@ -918,7 +917,7 @@ namespace UI
         }
 
         private void toolStripButton1_Click(object sender, EventArgs e) {
-            var rep = new AttendanceReport(cobGroup.SelectedItem as Group,from_.Year,from_.Month,clients_,visits_,false);
+            var rep = new AttendanceReportNEW(cobGroup.SelectedItem as Group,from_.Year,from_.Month,clients_,visits_,false);
             rep.Preview();
         }
 
@@ -944,7 +943,7 @@ namespace UI
             var ask = new Utils.Dialog.AskNumeric() { Range = new decimal[] { 0, 3 }, Value = v };
             if (ask.ShowDialog() == DialogResult.OK) {
                 string err = "";
-                if (RatioOld.SetStaff10(dt.Date,group.Id,(int)ask.Value,CMN.Adapt.Open,out err)) {
+                if (RatioOld.SetStaff10(dt.Date,group.Id,(int)ask.Value,CMN.Adapt.Open,ref err)) {
                     RatioOld.Load(CMN.Adapt.Open,dt.Date,dt.Date,ratios_);
                 }
                 RefreshMeals();
@@ -965,7 +964,7 @@ namespace UI
             var ask = new Utils.Dialog.AskNumeric() { Range = new decimal[] { 0, 3 }, Value = v };
             if (ask.ShowDialog() == DialogResult.OK) {
                 string err = "";
-                if (RatioOld.SetStaff12(dt.Date,group.Id,(int)ask.Value,CMN.Adapt.Open,out err)) {
+                if (RatioOld.SetStaff12(dt.Date,group.Id,(int)ask.Value,CMN.Adapt.Open,ref err)) {
                     RatioOld.Load(CMN.Adapt.Open,dt.Date,dt.Date,ratios_);
                 }
                 RefreshMeals();
@@ -992,7 +991,7 @@ namespace UI
 
         private void button1_Click_2(object sender, EventArgs e)
         {
-            var rep = new AttendanceReport(cobGroup.SelectedItem as Group, from_.Year, from_.Month, clients_, visits_, true);
+            var rep = new AttendanceReportNEW(cobGroup.SelectedItem as Group, from_.Year, from_.Month, clients_, visits_, true);
             rep.Preview();
         }
 
