@@ -10,9 +10,10 @@ namespace Common
     {
         private byte[] data_;
 
+        // null when the data is not an image
         public Image AsImage
         {
-            get { return Image.FromStream(new MemoryStream(data_)); }
+            get { try { return Image.FromStream(new MemoryStream(data_)); } catch (ArgumentException) { return null; } }
         }
 
         static IDbConnection Connection(IDbConnection conn)

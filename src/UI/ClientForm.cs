@@ -55,7 +55,7 @@ namespace UI
                 Button("Remove", () => { var o = operations_.CurrentRow?.Tag as OperationOld; if (o != null) RemoveOperation(o); }) });
             var pic = Button("Picture...", () => IfClient(() => {
                 var dlg = new OpenFileDialog { Filter = "Images|*.png;*.jpg;*.jpeg;*.bmp;*.gif" };
-                if (dlg.ShowDialog(this) == DialogResult.OK) SetPicture(dlg.FileName);
+                if (dlg.ShowDialog(this) == DialogResult.OK && !SetPicture(dlg.FileName)) MessageBox.Show(this, "Not an image: " + dlg.FileName);
             }));
             pic.Dock = DockStyle.Top;
             var right = new Panel { Dock = DockStyle.Right, Width = 440 };

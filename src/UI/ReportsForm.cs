@@ -15,7 +15,7 @@ namespace UI
         DateTimePicker from_ = new DateTimePicker { Format = DateTimePickerFormat.Short };
         DateTimePicker to_ = new DateTimePicker { Format = DateTimePickerFormat.Short };
         FlowLayoutPanel groups_ = new FlowLayoutPanel { AutoSize = true, Width = 400 };
-        ListBox clients_ = new ListBox { Width = 400, Height = 200, DisplayMember = "FullName" };
+        ListBox clients_ = new ListBox { Width = 400, Height = 200, DisplayMember = "FullName", SelectionMode = SelectionMode.MultiExtended };
 
         public ReportsForm(List<ClientOld> clients)
         {
@@ -44,15 +44,24 @@ namespace UI
 
         void Preview()
         {
+            var rep = LoadReport();
+            if (rep != null)
+                rep.Preview();
+        }
+
+        // the selected report with its filter on this window's controls and the selected clients; null when its data did not load
+        public IReportWithFilter LoadReport()
+        {
             var rep = (IReportWithFilter)reports_.SelectedItem;
             rep.Filter = new ReportFilter();
             rep.Filter.SetTimeDepend(ReportFilter.TimeDepend.Day, day_);
             rep.Filter.SetTimeDepend(ReportFilter.TimeDepend.Month, month_);
             rep.Filter.SetTimeDepend(from_, to_);
             rep.Filter.SetGroupDepend(groups_);
-            rep.Filter.SetClientDepend(clients_);
-            if (rep.PreloadData(CMN.Adapt.Open))
-                rep.Preview();
+            var selected = new ListBox();
+            foreach (object c in clients_.SelectedItems) selected.Items.Add(c);
+            rep.Filter.SetClientDepend(selected);
+            return rep.PreloadData(CMN.Adapt.Open) ? rep : null;
         }
     }
 }

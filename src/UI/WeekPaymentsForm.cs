@@ -24,6 +24,7 @@ namespace UI
         NumericUpDown amount_ = new NumericUpDown { DecimalPlaces = 2, Maximum = 100000, Width = 80 };
         ComboBox method_ = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
         TextBox number_ = new TextBox { Width = 90 };
+        CheckBox payer_ = new CheckBox { Text = "Payer", AutoSize = true };
 
         public WeekPaymentsForm(DateTime weekStart)
         {
@@ -47,11 +48,11 @@ namespace UI
             tools.Items.Add("Summary Balance", null, (s, e) => Balance((c, f, t) => new SummaryBalanceReport(c, f, t).Preview()));
 
             var add = new Button { Text = "Add", AutoSize = true };
-            add.Click += (s, e) => AddPayment(client_.SelectedItem as ClientOld, date_.Value.Date, (float)amount_.Value, method_.SelectedIndex, number_.Text.Trim(), dateFrom_.Value.Date, dateTo_.Value.Date);
+            add.Click += (s, e) => AddPayment(client_.SelectedItem as ClientOld, date_.Value.Date, (float)amount_.Value, method_.SelectedIndex, number_.Text.Trim(), dateFrom_.Value.Date, dateTo_.Value.Date, payer_.Checked);
             var remove = new Button { Text = "Remove", AutoSize = true };
             remove.Click += (s, e) => { var p = Selected; if (p != null) RemovePayment(p); };
             var bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 64 };
-            bar.Controls.AddRange(new Control[] { Label("Client"), client_, Label("Date"), date_, Label("Amount"), amount_, Label("Method"), method_,
+            bar.Controls.AddRange(new Control[] { Label("Client"), client_, Label("Date"), date_, Label("Amount"), amount_, Label("Method"), method_, payer_,
                 Label("Check / deposit #"), number_, Label("Service from"), dateFrom_, Label("to"), dateTo_, add, remove });
             Controls.AddRange(new Control[] { grid_, bar, tools });
             LoadWeek(weekStart);
@@ -74,7 +75,7 @@ namespace UI
 
         static string MethodText(WeeklyPayment p)
         {
-            return p.Cheque.Length > 0 ? "Check #" + p.Cheque : p.Card ? "Card" : p.Credit ? "Credit" : p.CAPS ? "CAPS" : p.Direct.Length > 0 ? "Direct deposit " + p.Direct : "Cash";
+            return (p.PayerId > 0 ? "Payer: " : "") + (p.Cheque.Length > 0 ? "Check #" + p.Cheque : p.Card ? "Card" : p.Credit ? "Credit" : p.CAPS ? "CAPS" : p.Direct.Length > 0 ? "Direct deposit " + p.Direct : "Cash");
         }
 
         public void LoadWeek(DateTime weekStart)
@@ -96,11 +97,17 @@ namespace UI
             dateTo_.Value = to;
         }
 
-        // method: an index of Methods; number: the check number or the direct deposit's reference
-        public bool AddPayment(ClientOld client, DateTime date, float amount, int method, string number, DateTime from, DateTime to)
+        // method: an index of Methods; number: the check number or the direct deposit's reference; payer: paid by the payer of the plan in force at from
+        public bool AddPayment(ClientOld client, DateTime date, float amount, int method, string number, DateTime from, DateTime to, bool payer = false)
         {
             if (client == null)
                 return false;
+            PayPlanOld plan = client.Plans.WeekPlan(from);
+            if (payer && (plan == null || plan.PayerId == 0))
+            {
+                MessageBox.Show(this, "The plan of " + client.FullName + " has no payer");
+                return false;
+            }
             var p = new WeeklyPayment();
             p.set("client", client.Id);
             p.set("date", new DTime(date));
@@ -112,6 +119,7 @@ namespace UI
             if (method == 3) p.set("credit", 1);
             if (method == 4) p.set("caps", 1);
             if (method == 5) p.set("direct", number.Length > 0 ? number : Methods[5]);
+            if (payer) p.set("payer", plan.PayerId);
             return Run((IDbConnection conn, IDbTransaction tran, ref string err) => p.Save(conn, tran, ref err));
         }
 

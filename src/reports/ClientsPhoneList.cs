@@ -101,7 +101,7 @@ namespace Reports
                                 }
                             }
                             str = str.Replace("[]", "");
-                            list.Add(str.Trim(new char[] { ' ', '[', ']', ',' }));
+                            list.Add(str.Trim(new char[] { ' ', '[', ',' }));
                         }
                         else
                         {

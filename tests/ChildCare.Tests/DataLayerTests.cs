@@ -1,7 +1,5 @@
 using System;
 using System.Data;
-using System.Drawing;
-using System.IO;
 using System.Linq;
 using TELBELIA.DomainModel.ChildCare;
 using TELBELIA.Persistence.ChildCare;
@@ -62,50 +60,10 @@ namespace ChildCare.Tests
         }
 
         [Fact]
-        public void ClientCreateUpdateAndLoad()
+        public void RatiosAndVacations()
         {
             Seed();
             string err = "";
-            var c = new ClientOld("Smith", "Bo'b");
-            Assert.True(c.Create(Conn, null, ref err), err);
-            Assert.True(c.UpdateMember(Conn, null, "Schedule.1", 1, ref err), err);
-            Assert.True(c.UpdateMember(Conn, null, "Address", "1 O'Hara St\\", ref err), err);
-            var back = ClientFacade.GetById(c.Id, Conn);
-            Assert.Equal("Bo'b", back.FirstName);
-            Assert.Equal("0100000", back.Schedule);
-            Assert.Equal("1 O'Hara St\\", back.getString("address"));
-            Assert.Null(ClientFacade.GetById(99, Conn));
-        }
-
-        [Fact]
-        public void OperationsPaymentsRatiosAndVacations()
-        {
-            Seed();
-            string err = "";
-            var op = new OperationOld(OperationOld.Type.EligibilityP, 1, new DateTime(2026, 3, 1));
-            Assert.True(op.Save(Conn, null, ref err), err);
-            op.Date = new DateTime(2026, 3, 2);
-            Assert.True(op.Save(Conn, null, ref err), err);
-            var ops = new OperationOld.List_t();
-            Assert.True(OperationOld.LoadList(1, Conn, null, ops));
-            Assert.Equal(new DateTime(2026, 3, 2), ops.Last().Date);
-            Assert.True(op.Remove(Conn, null, ref err));
-            ops.Clear(); OperationOld.LoadList(1, Conn, null, ops);
-            Assert.Equal(4, ops.Count);
-
-            var pay = new WeeklyPayment();
-            pay.set("client", 1u); pay.set("amount", 40f); pay.set("cheque", "123");
-            pay.set("datefrom", new DTime(Mon)); pay.set("dateto", new DTime(Mon.AddDays(6)));
-            pay.Date = Mon;
-            Assert.True(pay.Save(Conn, null, ref err), err);
-            var pays = new WeeklyPayment.List_t();
-            Assert.True(WeeklyPayment.LoadList(Conn, Mon, Mon.AddDays(1), pays));
-            Assert.Equal("O'Neil, Ann", pays.Single().ClientName);
-            Assert.Equal(40f, pays.Single().Amount);
-            Assert.True(pays.Single().Remove(Conn, null, ref err));
-            pays.Clear(); WeeklyPayment.LoadList(Conn, 1u, pays);
-            Assert.Empty(pays);
-
             Assert.True(RatioOld.SetStaff10(Mon, 2, 1, Conn, ref err), err);
             Assert.True(RatioOld.SetStaff10(Mon, 2, 3, Conn, ref err), err);
             Assert.True(RatioOld.SetStaff12(Mon, 2, 2, Conn, ref err), err);
@@ -173,17 +131,6 @@ namespace ChildCare.Tests
             Assert.Equal(30, info.WeekClientDue);
             Assert.Equal(15, info.WeekClientPaid);
             Assert.Single(info.Own);
-        }
-
-        [Fact]
-        public void ChildPictureIsKeptInTheDatabase()
-        {
-            Seed();
-            string path = Path.Combine(Path.GetTempPath(), "childcare-pic.png");
-            using (var bmp = new Bitmap(3, 2)) bmp.Save(path);
-            Assert.True(ChildPicture.Save(1, path));
-            Assert.Equal(new Size(3, 2), ChildPicture.Get(1).Size);
-            Assert.Same(ChildPicture.Empty, ChildPicture.Get(2));
         }
 
         [Fact]

@@ -143,9 +143,12 @@ namespace ChildCare.Tests
         [Fact]
         public void ChildInformationReports()
         {
-            var c = Seed()[0];
+            Seed();
+            TestDb.Exec("update clients set FatherPhoneC = '(555)301-1001'");
+            var c = ClientFacade.GetById(1, CMN.Adapt.Open);
             var texts = Build(new ChildInformationReport(c));
             Assert.Contains("Doe, Jane", texts);
+            Assert.Contains("(555)301-1001", texts);
             Assert.Equal(new[] { "False", "True" }, texts.Where(x => x == "True" || x == "False"));
             texts = Build(new ChildInformationReport1(c));
             Assert.Contains("EMERGENCY INFORMATION", texts);
@@ -157,9 +160,11 @@ namespace ChildCare.Tests
         public void PickupAndDropOff()
         {
             Seed();
+            TestDb.Exec("update signs set id = 1000 where daterec = '2026-11-02 17:00:00'");   // the first day stored last
             var rep = new MonthlyPickupReport(CMN.Adapt.Open, Nov, 1, true);
             var texts = Build(rep);
             Assert.Equal(2, rep.Pages.Count);
+            Assert.Equal("2", ((Table)rep.Pages[0].Table.GetItem(0, 1)).GetItem(0, 1).ToString());
             Assert.Equal(12, texts.Count(x => x == "Mary Doe"));
             foreach (Page p in rep.Pages)
                 Assert.Equal(0.01f, ((Table)p.Table.GetItem(0, 1)).GetItem(0, 1).CellStyle.outerBorderWidth_);
@@ -194,6 +199,7 @@ namespace ChildCare.Tests
             Assert.Equal("1", am.GetItem(3, row).ToString());
             Assert.Equal("2", am.GetItem(3, row + 1).ToString());
             Assert.Equal("3", ((Table)rep.Pages[0].Table.GetItem(0, 2)).GetItem(3, row + 1).ToString());
+            Assert.Equal("30", am.GetItem(31, 2).ToString());       // the last day, Nov 30
         }
 
         [Fact]

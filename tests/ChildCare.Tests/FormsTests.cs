@@ -4,6 +4,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using UI;
 using Xunit;
 
@@ -92,6 +94,14 @@ namespace ChildCare.Tests
             }
             Assert.Equal(new Size(30, 40), ChildPicture.Get(1).Size);
             Assert.Equal(200, ChildPicture.Get(2).Width);
+            File.WriteAllText(path, "not an image");
+            using (var form = new ClientForm()) {
+                Assert.True(form.LoadClient(1));
+                Assert.False(form.SetPicture(path));
+            }
+            Assert.Null(ChildPicture.Get(1));
+            using (var form = new ClientForm())
+                Assert.True(form.LoadClient(1));
         }
 
         [Fact]
@@ -120,6 +130,43 @@ namespace ChildCare.Tests
             }
             Assert.Equal(3L, Convert.ToInt64(Scalar("select count(*) from pays where client=2")));
             Assert.Equal(0L, Convert.ToInt64(Scalar("select count(*) from pays where cheque='77'")));
+        }
+
+        [Fact]
+        public void PayerPaymentPaysThePayersPart()
+        {
+            Seed();
+            TestDb.Exec("insert into clients(id,firstname,lastname) values(3,'Cy','Cole');insert into operations(client,type,date) values(3,1,'2026-06-08');" +
+                "insert into plans(client,date,type,amount,coamount,payer) values(3,'2026-06-07',0,150,50,7)");
+            var clients = new ClientOld.List_t();
+            ClientOld.LoadActiveClients(Sun, Sun.AddDays(6), Conn, clients);
+            ClientOld cy = clients.Single(c => c.Id == 3);
+            using (var form = new WeekPaymentsForm(Sun)) {
+                Assert.True(form.AddPayment(cy, Sun.AddDays(1), 150f, 0, "", Sun, Sun.AddDays(6)));
+                Assert.True(form.AddPayment(cy, Sun.AddDays(1), 50f, 1, "8", Sun, Sun.AddDays(6), true));
+            }
+            Assert.Equal(7u, Convert.ToUInt32(Scalar("select payer from pays where amount=50")));
+            var info = WeeklyInvoice.ClientPayInfo.OnDate(cy, Sun);
+            Assert.Equal(50f, info.WeekPayerPaid);
+            Assert.Equal(0f, info.PayerOwn);
+            Assert.Equal(150f, info.WeekClientPaid);
+            Assert.Equal(0f, info.ClientOwn);
+        }
+
+        [Fact]
+        public void ReportsWindowHandsTheSelectedClients()
+        {
+            Seed();
+            var clients = new ClientOld.List_t();
+            ClientOld.LoadAllClients(Conn, clients);
+            using (var form = new ReportsForm(clients)) {
+                var reports = (ListBox)typeof(ReportsForm).GetField("reports_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                var list = (ListBox)typeof(ReportsForm).GetField("clients_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                reports.SelectedItem = reports.Items.OfType<Reports.ScheduleChanges>().Single();
+                Assert.Empty(form.LoadReport().Filter.SelectedClients);
+                list.SetSelected(1, true);
+                Assert.Equal("Brown", form.LoadReport().Filter.SelectedClients.Single().LastName);
+            }
         }
     }
 }

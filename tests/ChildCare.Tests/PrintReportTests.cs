@@ -115,12 +115,12 @@ namespace ChildCare.Tests
         public void ClientsPhoneList_and_ClientsSchedule_print_the_active_clients()
         {
             Seed();
-            TestDb.Exec("insert into clients (id, firstName, lastName) values (9, 'Never', 'Enrolled')");
+            TestDb.Exec("insert into clients (id, firstName, lastName) values (9, 'Never', 'Enrolled'); update clients set MotherPhoneExtH = '12' where id = 1");
             var ph = Bind(new Reports.ClientsPhoneList());
             Assert.Equal(1, Pages(ph));
             var rec = (List<List<string>>)Get(ph, "records_");
             Assert.Equal(8, rec.Count);
-            Assert.Equal(new[] { "Adams, Kid1", "Mom1 (mother)", "(555)100-0001" }, rec[0].Take(3));
+            Assert.Equal(new[] { "Adams, Kid1", "Mom1 (mother)", "(555)100-0001[12]" }, rec[0].Take(3));
             var sc = Bind(new Reports.ClientsSchedule());
             Assert.Equal(4, ((ClientOld.List_t)Get(sc, "clients_")).Count);
             Assert.Equal(1, Pages(sc));

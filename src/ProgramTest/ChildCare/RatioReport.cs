@@ -59,7 +59,7 @@ public class RatioReport : Document
             t.Add(0, 0, new object[] { DTime.ToPM_AM_Time(TimeSpan.FromHours(10 + j * 2)) });
             t.Add(0, 1, new object[] { " ", 2 });
             int i = 2;
-            for (DateTime id = from_; id < to_; id = id.AddDays(1))
+            for (DateTime id = from_; id <= to_; id = id.AddDays(1))
             {
                 t.Add(i, 1, new object[] { id.DayOfWeek.ToString().Substring(0, 3) });
                 t.Add(i, 2, new object[] { id.Day.ToString() });
@@ -78,7 +78,7 @@ public class RatioReport : Document
                     i = 2;
                     t.SetBorder(lCol, RectangleStyle.Border.Bottom, 0.01f);
                     t.SetBorder(lCol+1, RectangleStyle.Border.Bottom, 0.01f);
-                    for (DateTime id = from_; id < to_; id = id.AddDays(1))
+                    for (DateTime id = from_; id <= to_; id = id.AddDays(1))
                     {
                         int children = total.ContainsKey(id) && total[id].ContainsKey(group.Id)? total[id][group.Id] : 0;
                         string tot = children == 0 ? "": children.ToString();

@@ -52,7 +52,7 @@ namespace TELBELIA.Persistence.ChildCare
         // kind 0 = pick-up (sign-out), 1 = drop-off (sign-in); the days from and to included
         public List<Sign> LoadByClient(IDbConnection conn, DateTime from, DateTime to, uint client, uint kind)
         {
-            IDbCommand cmd = CMN.DB.Select("select * from signs where client = @client and kind = @kind and daterec >= @dfrom and daterec < @dto", conn);
+            IDbCommand cmd = CMN.DB.Select("select * from signs where client = @client and kind = @kind and daterec >= @dfrom and daterec < @dto order by daterec", conn);
             CMN.DB.AddParam(cmd, "client", client);
             CMN.DB.AddParam(cmd, "kind", kind);
             CMN.DB.AddParam(cmd, "dfrom", from.Date);
