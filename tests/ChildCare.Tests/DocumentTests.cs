@@ -144,11 +144,11 @@ namespace ChildCare.Tests
         public void ChildInformationReports()
         {
             Seed();
-            TestDb.Exec("update clients set FatherPhoneC = '(555)301-1001'");
+            TestDb.Exec("update clients set FatherPhoneC = '(555)301-1001', FatherPhoneExtC = '5'");
             var c = ClientFacade.GetById(1, CMN.Adapt.Open);
             var texts = Build(new ChildInformationReport(c));
             Assert.Contains("Doe, Jane", texts);
-            Assert.Contains("(555)301-1001", texts);
+            Assert.Contains("(555)301-1001[5]", texts);
             Assert.Equal(new[] { "False", "True" }, texts.Where(x => x == "True" || x == "False"));
             texts = Build(new ChildInformationReport1(c));
             Assert.Contains("EMERGENCY INFORMATION", texts);
