@@ -387,7 +387,8 @@ public class ClientOld : IdObject<ClientOld>
         DTime birthday = @get("DBirth") as DTime;
         if (birthday == null)
             return 0;
-        return (int)((dt - birthday.Date).TotalDays / 365);
+        int age = dt.Year - birthday.Date.Year;
+        return dt.Date < birthday.Date.AddYears(age) ? age - 1 : age;
     }
 
     public override IMembers getIMember(string member, object val)
@@ -553,7 +554,7 @@ public class ClientOld : IdObject<ClientOld>
             foreach (OperationOld oper in ops_tmp)
                 operations_.Add(oper);
         }
-        return true;
+        return bRes;
     }
     public string FirstName { get { return getString("FirstName"); } set { @set("FirstName", value); } }
     public string LastName { get { return getString("LastName"); } set { @set("LastName", value); } }

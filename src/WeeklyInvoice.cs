@@ -160,7 +160,7 @@ public class WeeklyInvoice
 						}
 						ret.Payments[d].Add(p);
 						List<WeeklyInvoice> invs = new List<WeeklyInvoice>();
-						for(DateTime pd = p.DateFrom.Date; pd <= p.DateTo.Date; pd = pd.AddDays(7)) {
+						for(DateTime pd = p.DateFrom.Date.AddDays(-(int)p.DateFrom.Date.DayOfWeek); pd <= p.DateTo.Date; pd = pd.AddDays(7)) {
 							WeeklyInvoice i = ret.Get(pd);
 							if (i!=null && !invs.Contains(i)) {
 								invs.Add(i);
@@ -236,7 +236,7 @@ public class WeeklyInvoice
 			foreach(var p in payerPayments_.Values) {
 				f += p;
 			}
-			return f;
+			return (float)Math.Round(f, 2);
 		}
 	}
 

@@ -61,8 +61,8 @@ public class WeeklyPayment
 										 "  and datefrom <= {1}) "+
 				                         " or (dateto >={0} "+
 				                         " and dateto <= {1}) "+
-				                         " or (datefrom >= {0} "+
-				                         " and datefrom <= {1}) "+
+				                         " or (datefrom <= {0} "+
+				                         " and dateto >= {1}) "+
 				                         " or (dateto >= {0} "+
 				                         " and dateto <= {1})) "+
 				                         " and client = {2}" ,

@@ -44,7 +44,7 @@ namespace UI
             for (int i = 0; i < 7; i++) {
                 int day = i;
                 schedule_[i] = new CheckBox { Text = days_[i], AutoSize = true };
-                schedule_[i].Click += (s, e) => IfClient(() => SetDay(day, schedule_[day].Checked));
+                schedule_[i].Click += (s, e) => IfClient(() => { if (!SetDay(day, schedule_[day].Checked)) schedule_[day].Checked = !schedule_[day].Checked; });
                 days.Controls.Add(schedule_[i]);
             }
             opType_.Items.AddRange(OperationOld.Types.Values.ToArray());
@@ -71,8 +71,8 @@ namespace UI
             tools.Items.Add("Client Emergency Information", null, (s, e) => IfClient(() => new ClientEmergencyInformation(client_).Preview()));
             tools.Items.Add("Schedule Changes", null, (s, e) => IfClient(() => new ScheduleChanges(client_).Preview()));
             tools.Items.Add("Balance", null, (s, e) => IfClient(() => {
-                var ask = new Utils.Dialog.AskDateInterval();
-                if (ask.ShowDialog(this) == DialogResult.OK) new BalanceReport(client_, ask.From, ask.To).Preview();
+                using (var ask = new Utils.Dialog.AskDateInterval())
+                    if (ask.ShowDialog(this) == DialogResult.OK) new BalanceReport(client_, ask.From, ask.To).Preview();
             }));
             Controls.AddRange(new Control[] { members_, right, tools });
         }

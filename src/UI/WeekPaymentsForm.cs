@@ -146,12 +146,14 @@ namespace UI
         // the active clients of an asked interval
         void Balance(Action<ClientOld.List_t, DateTime, DateTime> report)
         {
-            var ask = new Utils.Dialog.AskDateInterval { From = from_, To = from_.AddDays(6) };
-            if (ask.ShowDialog(this) != DialogResult.OK)
-                return;
-            var clients = new ClientOld.List_t();
-            ClientOld.LoadActiveClients(ask.From, ask.To, Adapt.Open, clients);
-            report(clients, ask.From, ask.To);
+            using (var ask = new Utils.Dialog.AskDateInterval { From = from_, To = from_.AddDays(6) })
+            {
+                if (ask.ShowDialog(this) != DialogResult.OK)
+                    return;
+                var clients = new ClientOld.List_t();
+                ClientOld.LoadActiveClients(ask.From, ask.To, Adapt.Open, clients);
+                report(clients, ask.From, ask.To);
+            }
         }
     }
 }

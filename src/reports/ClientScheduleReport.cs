@@ -106,7 +106,7 @@ namespace Reports
             page.Table.Add(0, li, "Average", s.Resize(2.0f).Bold, 2);
             for(int j = 0; j < 7; ++j)
             {                
-                page.Table.Add(2+j, li, Math.Round((totalHoursToClient[j] * 1.0) / totalWeeks[j]).ToString(), s.Center.Bold);
+                page.Table.Add(2+j, li, Math.Round((totalHoursToClient[j] * 1.0) / Math.Max(1, totalWeeks[j])).ToString(), s.Center.Bold);
             }
 
             page.Table.SetBorder(li, RectangleStyle.Border.Bottom, 0.03f);

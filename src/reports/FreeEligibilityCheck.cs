@@ -85,7 +85,7 @@ namespace Reports
             int rows = (int)((hleft - rowHeight) / rowHeight);
             if (rows > records_.Count - currentClient) rows = records_.Count - currentClient;
 
-            RepTable.Table table2 = t.AddTable(0, 3, rows);
+            RepTable.Table table2 = t.AddTable(0, 3, rows + 1);
             table2.Width = t.Width;
             table2.Add(0, 0, "#", styleBold);
             table2.Add(1, 0, "Client's Name", styleBold);
@@ -108,7 +108,7 @@ namespace Reports
                     table2.GetCell(j, i + 1).outerBorderWidth = 0.01f;
                     table2.Columns[j].AdjustWidthByCell(i + 1, e.Graphics);
                 }
-                table2.Rows[i].Height = (float)rowHeight;
+                table2.Rows[i + 1].Height = (float)rowHeight;
             }
 
             t.Print(e.Graphics, ref rect);

@@ -58,10 +58,14 @@ namespace ChildCare.Tests
                 group.SelectedIndex = 4;                      // Pre-K
                 Assert.Equal("Brown", ((ClientOld.List_t)Field(form, "clients_"))[0].LastName);
                 Assert.Equal("Total:1", ((Label)Field(form, "lblCount")).Text);
+                group.SelectedIndex = 3;                      // Preschool: nobody, so no row to report on
+                foreach (string button in new[] { "toolStripButton8_Click", "toolStripButton9_Click", "toolStripButton11_Click" })
+                    Call(form, button, null, EventArgs.Empty);
                 group.SelectedIndex = 0;                      // all groups
 
                 int row = ((ClientOld.List_t)Field(form, "clients_")).FindIndex(c => c.Id == 1);
                 grid.CurrentCell = grid.Rows[row].Cells[(int)Field(form, "Day1Col") + 5];   // January 6th
+                Call(form, "gvTable_KeyPress", grid, new KeyPressEventArgs(' '));           // no visit to delete: nothing is left open
                 Call(form, "gvTable_KeyPress", grid, new KeyPressEventArgs('x'));
                 var visits = ClientVisitFacade.Instance.Load(CMN.Adapt.Open, new DateTime(2026, 1, 6), new DateTime(2026, 1, 6));
                 Assert.Equal("11110", Assert.Single(visits).Meals);

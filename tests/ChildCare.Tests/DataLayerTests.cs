@@ -131,6 +131,11 @@ namespace ChildCare.Tests
             Assert.Equal(30, info.WeekClientDue);
             Assert.Equal(15, info.WeekClientPaid);
             Assert.Single(info.Own);
+            var inRange = new WeeklyPayment.List_t();
+            Assert.True(WeeklyPayment.LoadList(Conn, Mon.AddDays(1), Mon.AddDays(2), 1, inRange));
+            Assert.Equal(2, inRange.Count); // both cover the range from before it to after it
+            TestDb.Exec("insert into pays(client,date,amount,datefrom,dateto) values(1,'2026-01-14',60,'2026-01-14','2026-01-19')"); // Wednesday to Monday
+            Assert.Equal(30, WeeklyInvoice.ClientPayInfo.OnDate(c, new DateTime(2026, 1, 18)).Invoices.Get(new DateTime(2026, 1, 19)).PaidClient);
         }
 
         [Fact]
@@ -142,6 +147,10 @@ namespace ChildCare.Tests
             Assert.Equal("'2026-01-05 14:03:09'", SqlMacros.SqlValue(d));
             Assert.Equal("'O\\'Neil \\\\'", SqlMacros.SqlValue("O'Neil \\"));
             Assert.Equal("null", SqlMacros.SqlValue(null));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); // a decimal comma
+            try { Assert.Equal("12.5", SqlMacros.SqlValue(12.5f)); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
             Assert.Equal("2:00 PM", DTime.ToPM_AM_Time(TimeSpan.FromHours(14)));
             Assert.Equal(new[] { 3, 11 }, DTime.AgeMonths(new DateTime(2026, 3, 9), new DateTime(2022, 3, 10)));
             Assert.True(DTime.IsBetween(Mon, Mon, null));

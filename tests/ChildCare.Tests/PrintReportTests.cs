@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -83,6 +84,46 @@ namespace ChildCare.Tests
             Assert.Equal(new[] { "Adams, Kid1", "Clark, Kid3", "Davis, Kid4" }, Names(Get(r, "records_")));
             Assert.Equal(" " + DTime.ToMMddyyyy(DateTime.Today.AddDays(5)) + " ", ((List<List<string>>)Get(r, "records_"))[0][2]);
             Assert.Equal(1, Pages(r));
+            r.PrintToImage = true;
+            r.ImageSavePath = Path.GetTempPath();
+            r.ImagePrefixe = "immunization-test";
+            File.Delete(Path.Combine(Path.GetTempPath(), "immunization-test.jpg"));
+            Assert.False(Inked(Printed(r)[0])); // drawn on the image instead of the printer's page
+            using (var saved = new Bitmap(Path.Combine(Path.GetTempPath(), "immunization-test.jpg")))
+                Assert.True(Inked(saved));
+        }
+
+        // a printer of bitmaps, a page each
+        class BitmapPrinter : PrintController
+        {
+            public List<Bitmap> Pages = new List<Bitmap>();
+
+            public override Graphics OnStartPage(PrintDocument document, PrintPageEventArgs e)
+            {
+                Bitmap page = new Bitmap(850, 1100);
+                page.SetResolution(100, 100);
+                Pages.Add(page);
+                Graphics g = Graphics.FromImage(page);
+                g.Clear(Color.White);
+                return g;
+            }
+        }
+
+        static List<Bitmap> Printed(PrintReport r)
+        {
+            PrintDocument doc = (PrintDocument)Get(r, "doc_");
+            var printer = new BitmapPrinter();
+            doc.PrintController = printer;
+            doc.Print();
+            return printer.Pages;
+        }
+
+        static bool Inked(Bitmap page)
+        {
+            for (int x = 0; x < page.Width; x += 2)
+                for (int y = 0; y < page.Height; y += 2)
+                    if (page.GetPixel(x, y).R < 128) return true;
+            return false;
         }
 
         [Fact]
@@ -146,7 +187,7 @@ namespace ChildCare.Tests
             Assert.Equal(1, Pages(r));
             var inv = ((Dictionary<uint, WeeklyInvoice.DateDict_t>)Get(r, "invoices_"))[1];
             double due = 0, paid = 0;
-            for (int w = 0; w < 2; w++)
+            for (int w = 0; w < 3; w++) // Sunday to the Sunday two weeks on: the week of each
             {
                 WeeklyInvoice wi = inv[Sunday.AddDays(7 * w)];
                 due += wi.DueClient + wi.DuePayer;
@@ -156,6 +197,10 @@ namespace ChildCare.Tests
             Assert.True(due > 0);
             Assert.Equal(due, (double)Get(r, "totalNeed"));
             Assert.Equal(paid, (double)Get(r, "totalPaid"));
+            r.Filter.SetTimeDepend(new DateTimePicker { Value = Sunday }, new DateTimePicker { Value = Sunday.AddDays(6) });
+            Assert.True(r.PreloadData(CMN.Adapt.Open));
+            Pages(r);
+            Assert.Equal(100, (double)Get(r, "totalPaid")); // one week, Sunday to Saturday
         }
 
         [Fact]
@@ -176,6 +221,9 @@ namespace ChildCare.Tests
             Seed();
             var all = All();
             Assert.Equal(2, Pages(Bind(new Reports.ScheduleChanges(), all[0], all[1])));
+            var one = new Reports.ScheduleChanges(all[2]);
+            Assert.True(one.PreloadData(CMN.Adapt.Open)); // a filter with no client list keeps the given client
+            Assert.Equal("Clark", ((Sql.BaseObject<ClientOld>.List_t)Get(one, "clients_")).Single().LastName);
             Assert.Equal(1, Pages(new Reports.ClientEmergencyInformation(all[0])));
         }
 

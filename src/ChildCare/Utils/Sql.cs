@@ -20,10 +20,11 @@ public class Sql
     // Loads List of T's from db PreparedStatement
     public static bool LoadList<T>(IDbCommand cmd, List<T> results, MemberInitializer<T> initializer = null) where T : BaseObject<T>, new()
     {
+        IDataReader r = null;
         try
         {
             List<T> reads = new List<T>();
-            IDataReader r = cmd.ExecuteReader();
+            r = cmd.ExecuteReader();
             while (r.Read())
             {
                 T o = new T();
@@ -34,16 +35,17 @@ public class Sql
             else foreach (T o in reads) { if (o.InitMembers(cmd.Connection, cmd.Transaction)) results.Add(o); }
             return true;
         }
-        catch (Exception) { }
+        catch (Exception) { if (r != null) r.Close(); }
         return false;
     }
 
     // Loads one T from db PreparedStatement
     public static bool LoadOne<T>(IDbCommand cmd, ref T result) where T : BaseObject<T>, new()
     {
+        IDataReader r = null;
         try
         {
-            IDataReader r = cmd.ExecuteReader();
+            r = cmd.ExecuteReader();
             if (r.Read())
             {
                 T t = new T();
@@ -60,7 +62,7 @@ public class Sql
             }
             r.Close();
         }
-        catch (Exception) { }
+        catch (Exception) { if (r != null) r.Close(); }
         return false;
     }
 
@@ -71,9 +73,10 @@ public class Sql
 
     public static bool LoadOne<T>(IDbCommand cmd, T t, bool NoResultAccepted) where T : BaseObject<T>, new()
     {
+        IDataReader r = null;
         try
         {
-            IDataReader r = cmd.ExecuteReader();
+            r = cmd.ExecuteReader();
             if (r.Read())
             {
                 if (t.Read(r))
@@ -81,12 +84,13 @@ public class Sql
                     r.Close();
                     if (t.InitMembers(cmd.Connection, cmd.Transaction)) return true;
                 }
+                r.Close();
                 return false;
             }
             r.Close();
             return NoResultAccepted;
         }
-        catch (Exception) { }
+        catch (Exception) { if (r != null) r.Close(); }
         return false;
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 
 using DataModel;
 
@@ -51,7 +52,7 @@ public class SqlMacros
         else if (value.GetType() == typeof(DateTime))
             str = String.Format("'{0}'", DTime.Toyyyy_MM_ddHHmmSS(new DTime((DateTime)value), "-"));
         else
-            str = String.Format("{0}", value);
+            str = String.Format(CultureInfo.InvariantCulture, "{0}", value);
 
         return str;
     }
@@ -69,7 +70,7 @@ public class SqlMacros
             {
                 case TableFormat.Type.Integer:
                 case TableFormat.Type.Double:
-                    str = String.Format("{0}", value);
+                    str = String.Format(CultureInfo.InvariantCulture, "{0}", value);
                     break;
                 case TableFormat.Type.String:
                 case TableFormat.Type.Text:
@@ -81,7 +82,7 @@ public class SqlMacros
             str = QuoteString(value);
 
         else
-            str = String.Format("{0}", value);
+            str = String.Format(CultureInfo.InvariantCulture, "{0}", value);
 
         return str;
     }

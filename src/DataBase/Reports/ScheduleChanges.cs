@@ -33,7 +33,8 @@ namespace Reports
 
 		public override bool PreloadData(IDbConnection conn)
 		{
-			clients_ = Filter.SelectedClients;
+			if (Filter.GetClientDepend == ReportFilter.ClientDepend.Selected)
+				clients_ = Filter.SelectedClients;
 			return true;
 		}
 

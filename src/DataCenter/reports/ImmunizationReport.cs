@@ -93,7 +93,7 @@ namespace Reports
 			{
 				num4 = records_.Count - currentClient;
 			}
-			Table table2 = table.AddTable(0, 3, num4);
+			Table table2 = table.AddTable(0, 3, num4 + 1);
 			table2.Width = table.Width;
 			table2.Add(0, 0, "#", styleBold);
 			table2.Add(1, 0, "Client's Name", styleBold);
@@ -113,7 +113,7 @@ namespace Reports
 					table2.GetCell(k, j + 1).outerBorderWidth = 0.01f;
 					table2.Columns[k].AdjustWidthByCell(j + 1, e.Graphics);
 				}
-				table2.Rows[j].Height = num3;
+				table2.Rows[j + 1].Height = num3;
 			}
 			table.Print(e.Graphics, ref layoutRectangle);
 			if (records_.Count - currentClient > num4)

@@ -28,7 +28,8 @@ namespace Reports
 						return null;
 					byte[] inSignature = Convert.FromBase64String(this.OutSignature);
 					MemoryStream ms = new MemoryStream(inSignature);
-					Image returnImage = Image.FromStream(ms);
+					Image returnImage;
+					using (Image read = Image.FromStream(ms)) returnImage = new Bitmap(read); // a copy: an image read from a stream needs it open
 					ms.Close();
 					return returnImage;
 				}
@@ -194,7 +195,8 @@ namespace Reports
                         return null;
                     byte[] inSignature = Convert.FromBase64String(this.OutSignature);
                     MemoryStream ms = new MemoryStream(inSignature);
-                    Image returnImage = Image.FromStream(ms);
+                    Image returnImage;
+                    using (Image read = Image.FromStream(ms)) returnImage = new Bitmap(read); // a copy: an image read from a stream needs it open
                     ms.Close();
                     return returnImage;
                 }

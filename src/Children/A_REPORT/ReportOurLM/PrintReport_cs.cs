@@ -183,6 +183,7 @@ public class PrintReport : IReportWithFilter
         {
             if (currentPage_ == 1)
             {
+                foreach (Image i in pageImages_) i.Dispose();
                 pageImages_.Clear();
             }
 
@@ -194,6 +195,7 @@ public class PrintReport : IReportWithFilter
             graphics.Clear(Color.White);
             PrintPageEventArgs pe = new PrintPageEventArgs(graphics, e.MarginBounds, e.PageBounds, e.PageSettings); PrintPage(pe, graphics); e.HasMorePages = pe.HasMorePages; // the page drawn on the image
             graphics.Save();
+            graphics.Dispose();
             pageImages_.Add(image); return; // not once more on the printer
         }
 
@@ -201,7 +203,10 @@ public class PrintReport : IReportWithFilter
         {
             
             if (currentPage_ == 1)
+            {
+                foreach (Bitmap i in images_) i.Dispose();
                 images_.Clear();
+            }
            
             if (currentPage_ == 1)
             {
@@ -229,7 +234,8 @@ public class PrintReport : IReportWithFilter
                 graphics.PageUnit = GraphicsUnit.Inch;
 
                 graphics.Clear(Color.White);
-                PrintPage(e, graphics);
+                PrintPageEventArgs pe = new PrintPageEventArgs(graphics, e.MarginBounds, e.PageBounds, e.PageSettings); PrintPage(pe, graphics); e.HasMorePages = pe.HasMorePages; // the page drawn on the image
+                graphics.Dispose();
                 images_.Add(image);
             }
         }
@@ -243,7 +249,8 @@ public class PrintReport : IReportWithFilter
                 graphics.PageUnit = GraphicsUnit.Inch;
 
                 graphics.Clear(Color.White);
-                PrintPage(e, graphics);
+                PrintPageEventArgs pe = new PrintPageEventArgs(graphics, e.MarginBounds, e.PageBounds, e.PageSettings); PrintPage(pe, graphics); e.HasMorePages = pe.HasMorePages; // the page drawn on the image
+                graphics.Dispose();
 
                 image.RotateFlip(RotateFlipType.Rotate180FlipNone);
 
@@ -254,6 +261,7 @@ public class PrintReport : IReportWithFilter
                 RectangleF desc = new RectangleF(0, 0, image.Width, image.Height);
                 e.Graphics.DrawImage(image, source, desc, GraphicsUnit.Pixel);
                 e.Graphics.Flush();
+                image.Dispose();
             }
             else
                 PrintPage(e);
@@ -264,7 +272,7 @@ public class PrintReport : IReportWithFilter
         {
             for (int i = 0; i < images_.Count; i++)
             {
-                images_[i].Save(ImageSavePath + @"\" + ImagePrefixe + (images_.Count == 1 ? "" : "_page_" + (i + 1).ToString()) + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
+                images_[i].Save(Path.Combine(ImageSavePath, ImagePrefixe + (images_.Count == 1 ? "" : "_page_" + (i + 1).ToString()) + ".jpg"), System.Drawing.Imaging.ImageFormat.Jpeg);
             }
         }
     }
@@ -476,7 +484,7 @@ public class PrintReport : IReportWithFilter
             e.Graphics.DrawLine(pen, page.Left + i * deltaX, y, page.Left + i * deltaX + linewidth, y);
         }
         y -= visitReview.HintSize(e.Graphics, page.Size).Height;
-        visitReview.Print(e.Graphics, new RectangleF(page.Left, y, page.Width, page.Height - y), ref rf);
+        visitReview.Print(e.Graphics, new RectangleF(page.Left, y, page.Width, page.Top + page.Height - y), ref rf);
 
     }
 

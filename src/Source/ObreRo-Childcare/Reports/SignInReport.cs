@@ -36,7 +36,8 @@ namespace Reports
                     }
 
                     MemoryStream stream = new MemoryStream(Convert.FromBase64String(OutSignature));
-                    Image image = Image.FromStream(stream);
+                    Image image;
+                    using (Image read = Image.FromStream(stream)) image = new Bitmap(read); // a copy: an image read from a stream needs it open
                     stream.Close();
                     return image;
                 }
@@ -54,7 +55,8 @@ namespace Reports
                 }
 
                 MemoryStream stream = new MemoryStream(Convert.FromBase64String(OutSignature));
-                Image image = Image.FromStream(stream);
+                Image image;
+                using (Image read = Image.FromStream(stream)) image = new Bitmap(read); // a copy: an image read from a stream needs it open
                 stream.Close();
                 return image;
             }
@@ -253,9 +255,10 @@ namespace Reports
 
                                     p.Add(a, row, checkIn_, style_);
 
-                                    if (OutImage != null)
+                                    Image signature = OutImage;
+                                    if (signature != null)
                                     {
-                                        outImage = new PrintService.Common.Img(OutImage);
+                                        outImage = new PrintService.Common.Img(signature);
 
                                         outImage.WidthPolicy = PrintService.Common.Item.SizePolicy.Static;
                                         outImage.HeightPolicy = PrintService.Common.Item.SizePolicy.Static;

@@ -406,7 +406,7 @@ namespace UI
         void DeleteVisit(int row,int col,ClientVisit v)
         {
             IDbConnection cnn = Adapt.Open;
-            IDbTransaction trans = DB.BeginTransaction(cnn);
+            IDbTransaction trans = (v != null && v.Id > 0) ? DB.BeginTransaction(cnn) : null;
 
             if (v != null) {
                 if(v.Id > 0) {
@@ -416,6 +416,7 @@ namespace UI
                         } catch (Exception e) {
                             trans.Rollback();
                             MessageBox.Show(e.Message);
+                            return;
                         }
                 }
             } 
@@ -630,9 +631,10 @@ namespace UI
             int totalWidth = 0;
             for(int i=0;i<gvTable.ColumnCount;i++) {
                 if(gvTable.Columns[i].Name.StartsWith("day")) {
-                    Font f = gvTable.Font;
+                    Font f = gvTable.Font, old = gvTable.Columns[i].HeaderCell.Style.Font;
                     f = new Font(f.FontFamily,4+w/8,FontStyle.Bold,f.Unit,f.GdiCharSet);
                     gvTable.Columns[i].HeaderCell.Style.Font = f;
+                    if (old != null) old.Dispose();
                     gvTable.Columns[i].Width = w;
                     gvFooter.Columns[i].Width = w;
                 }
@@ -770,15 +772,17 @@ namespace UI
                                 if (cb.Tag == "AFTERSCHOOL") {
                                     try {
                                         ClientVisitFacade.Instance.UpdateAfterSchool(cb.Checked,cnn,trans,v);
-                                    } catch(Exception) {
+                                    } catch(Exception ex) {
                                         ok = false;
+                                        err = ex.Message;
                                     }
                                 } else {
                                     int n = Convert.ToInt32(cb.Tag);
                                     try {
                                         ClientVisitFacade.Instance.UpdateMealsValue(n, cb.Checked, cnn, trans, v);
-                                    } catch (Exception) {
+                                    } catch (Exception ex) {
                                         ok = false;
+                                        err = ex.Message;
                                     }
                                 }
                             if(ok) {
@@ -786,6 +790,7 @@ namespace UI
                             } else {
                                 trans.Rollback();
                                 MessageBox.Show(err);
+                                RefreshMeals(); // the boxes as stored
                             }
                         }
                     }
@@ -945,7 +950,7 @@ namespace UI
                 string err = "";
                 if (RatioOld.SetStaff10(dt.Date,group.Id,(int)ask.Value,CMN.Adapt.Open,ref err)) {
                     RatioOld.Load(CMN.Adapt.Open,dt.Date,dt.Date,ratios_);
-                }
+                } else MessageBox.Show(err);
                 RefreshMeals();
             }
         }
@@ -966,7 +971,7 @@ namespace UI
                 string err = "";
                 if (RatioOld.SetStaff12(dt.Date,group.Id,(int)ask.Value,CMN.Adapt.Open,ref err)) {
                     RatioOld.Load(CMN.Adapt.Open,dt.Date,dt.Date,ratios_);
-                }
+                } else MessageBox.Show(err);
                 RefreshMeals();
             }
         }
@@ -978,7 +983,7 @@ namespace UI
 
         private void toolStripButton8_Click(object sender, EventArgs e)
         {
-            int col = gvTable.CurrentCell.ColumnIndex;
+            int col = gvTable.CurrentCell == null ? -1 : gvTable.CurrentCell.ColumnIndex;
             DTime dt = FindDate(col);
             if (dt == null)
                 return;
@@ -1010,8 +1015,8 @@ namespace UI
         private void toolStripButton9_Click(object sender, EventArgs e)
         {
             var selgrp = cobGroup.SelectedItem as Group;
-            int prow = gvTable.CurrentRow.Index;
-            int pcol = gvTable.CurrentCell.ColumnIndex;
+            int prow = gvTable.CurrentRow == null ? -1 : gvTable.CurrentRow.Index;
+            int pcol = gvTable.CurrentCell == null ? -1 : gvTable.CurrentCell.ColumnIndex;
             DTime dt = FindDate(pcol);
             if (dt == null) {
                 if (from_ <= DateTime.Now.Date && to_ >= DateTime.Now)
@@ -1036,8 +1041,8 @@ namespace UI
         }
         private void toolStripButton11_Click(object sender, EventArgs e)
         {var selgrp = cobGroup.SelectedItem as Group;
-            int prow = gvTable.CurrentRow.Index;
-            int pcol = gvTable.CurrentCell.ColumnIndex;
+            int prow = gvTable.CurrentRow == null ? -1 : gvTable.CurrentRow.Index;
+            int pcol = gvTable.CurrentCell == null ? -1 : gvTable.CurrentCell.ColumnIndex;
             DTime dt = FindDate(pcol);
             if (dt == null) {
                 if (from_ <= DateTime.Now.Date && to_ >= DateTime.Now)

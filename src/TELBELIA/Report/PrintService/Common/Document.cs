@@ -70,6 +70,8 @@ namespace TELBELIA.Report.PrintService.Common
             dlg.Width = 1000;
             dlg.Height = 800;
             dlg.ShowDialog();
+            dlg.Document.Dispose();
+            dlg.Dispose();
         }
     }
 

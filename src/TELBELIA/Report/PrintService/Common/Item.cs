@@ -43,7 +43,7 @@ namespace TELBELIA.Report.PrintService.Common
 
         internal void Line(float width, float x1, float y1, float x2, float y2)
         {
-            G.DrawLine(new Pen(Color.Black, Math.Max(1, width * K)), x1 * K, y1 * K, x2 * K, y2 * K);
+            using (Pen pen = new Pen(Color.Black, Math.Max(1, width * K))) G.DrawLine(pen, x1 * K, y1 * K, x2 * K, y2 * K);
         }
     }
 
@@ -123,7 +123,7 @@ namespace TELBELIA.Report.PrintService.Common
 
         internal override void Draw(Canvas c, RectangleF r)
         {
-            if (!style_.back_.IsEmpty) c.G.FillRectangle(new SolidBrush(style_.back_), c.Px(r));
+            if (!style_.back_.IsEmpty) using (Brush back = new SolidBrush(style_.back_)) c.G.FillRectangle(back, c.Px(r));
             r.Inflate(-PadX, -PadY);
             c.Text(text_, style_, r);
         }

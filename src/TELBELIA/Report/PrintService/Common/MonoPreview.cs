@@ -17,8 +17,8 @@ namespace TELBELIA.Report.PrintService.Common
                     PrintDocument doc = dlg.Document;
                     PrintController preview = doc.PrintController;
                     doc.PrintController = new StandardPrintController();
-                    doc.Print();
-                    doc.PrintController = preview;
+                    try { doc.Print(); }
+                    finally { doc.PrintController = preview; }
                 };
         }
     }

@@ -66,7 +66,7 @@ namespace TELBELIA.Report.PrintService.Common
 
         internal Font FontAt(float scale)
         {
-            if (font_ == null || fontScale_ != scale) font_ = new Font(family_, size_ * (fontScale_ = scale), fontStyle_);
+            if (font_ == null || fontScale_ != scale) { font_?.Dispose(); font_ = new Font(family_, size_ * (fontScale_ = scale), fontStyle_); }
             return font_;
         }
 
