@@ -13,7 +13,7 @@ using Client = ClientOld;
 
 namespace Reports
 {
-    public class AttendanceReportNEW : PrintService.Common.Document
+    public class AttendanceReport : PrintService.Common.Document
     {
         int month_, year_;
         System.DateTime dt1, dt2;
@@ -28,11 +28,11 @@ namespace Reports
 
         Dictionary<int, int> daycounts = new Dictionary<int, int>();
 
-        public AttendanceReportNEW()
+        public AttendanceReport()
         {
         }
 
-        public AttendanceReportNEW(Group g, int year, int month, List<Client> clients, ClientVisitStorage visits, bool showAfterschool = false)
+        public AttendanceReport(Group g, int year, int month, List<Client> clients, ClientVisitStorage visits, bool showAfterschool = false)
         {
             Init(g, year, month, clients, visits, showAfterschool);
         }

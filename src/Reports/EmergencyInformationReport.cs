@@ -6,7 +6,7 @@ using PrintService = TELBELIA.Report.PrintService;
 
 namespace Reports
 {
-    public class ChildInformationReport1 : PrintService.Common.Document
+    public class EmergencyInformationReport : PrintService.Common.Document
 	{
         private ClientOld client_;
 
@@ -29,7 +29,7 @@ namespace Reports
 
         System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Brushes.Black, 0.01f);
 
-        public ChildInformationReport1(ClientOld c)
+        public EmergencyInformationReport(ClientOld c)
 		{
             client_ = c;
 			Duplex = System.Drawing.Printing.Duplex.Simplex;

@@ -922,7 +922,7 @@ namespace UI
         }
 
         private void toolStripButton1_Click(object sender, EventArgs e) {
-            var rep = new AttendanceReportNEW(cobGroup.SelectedItem as Group,from_.Year,from_.Month,clients_,visits_,false);
+            var rep = new AttendanceReport(cobGroup.SelectedItem as Group,from_.Year,from_.Month,clients_,visits_,false);
             rep.Preview();
         }
 
@@ -996,7 +996,7 @@ namespace UI
 
         private void button1_Click_2(object sender, EventArgs e)
         {
-            var rep = new AttendanceReportNEW(cobGroup.SelectedItem as Group, from_.Year, from_.Month, clients_, visits_, true);
+            var rep = new AttendanceReport(cobGroup.SelectedItem as Group, from_.Year, from_.Month, clients_, visits_, true);
             rep.Preview();
         }
 

@@ -67,7 +67,7 @@ namespace UI
             tools.Items.Add("New", null, (s, e) => { string[] names = AskNames(); if (names != null) NewClient(names[0], names[1]); });
             tools.Items.Add(new ToolStripSeparator());
             tools.Items.Add("Child Information", null, (s, e) => IfClient(() => new ChildInformationReport(client_).Preview()));
-            tools.Items.Add("Emergency Information", null, (s, e) => IfClient(() => new ChildInformationReport1(client_).Preview()));
+            tools.Items.Add("Emergency Information", null, (s, e) => IfClient(() => new EmergencyInformationReport(client_).Preview()));
             tools.Items.Add("Client Emergency Information", null, (s, e) => IfClient(() => new ClientEmergencyInformation(client_).Preview()));
             tools.Items.Add("Schedule Changes", null, (s, e) => IfClient(() => new ScheduleChanges(client_).Preview()));
             tools.Items.Add("Balance", null, (s, e) => IfClient(() => {

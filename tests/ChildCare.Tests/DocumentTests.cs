@@ -150,7 +150,7 @@ namespace ChildCare.Tests
             Assert.Contains("Doe, Jane", texts);
             Assert.Contains("(555)301-1001[5]", texts);
             Assert.Equal(new[] { "False", "True" }, texts.Where(x => x == "True" || x == "False"));
-            texts = Build(new ChildInformationReport1(c));
+            texts = Build(new EmergencyInformationReport(c));
             Assert.Contains("EMERGENCY INFORMATION", texts);
             Assert.Contains("John Doe", texts);
             Assert.Contains("Springfield, ST, 00001", texts);
@@ -205,7 +205,7 @@ namespace ChildCare.Tests
         [Fact]
         public void AttendanceReport()
         {
-            var rep = new AttendanceReportNEW();
+            var rep = new AttendanceReport();
             rep.Init(GroupFacade.NullValue, 2026, 11, Seed().ToList(), Visits());
             var texts = Build(rep);
             Assert.True(rep.Landscape);
