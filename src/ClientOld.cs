@@ -208,10 +208,10 @@ public class ClientOld : IdObject<ClientOld>
         if (member.StartsWith("Schedule."))
         {
             int day = Convert.ToInt32(member.Substring(9, 1));
-            string tmp = getString("schedule").Replace(" ", "0");
-            if (tmp.Length < 7) tmp = "0000000";
-            tmp = tmp.Substring(0, day) + (((int)newValue == 1) ? "1" : "0") + tmp.Substring(day + 1);
-            newValue = tmp;
+            string schedule = getString("schedule").Replace(" ", "0");
+            if (schedule.Length < 7) schedule = "0000000";
+            schedule = schedule.Substring(0, day) + (((int)newValue == 1) ? "1" : "0") + schedule.Substring(day + 1);
+            newValue = schedule;
             member = "schedule";
         }
         string query = string.Format("update clients set {0} = {1} where id = {2}", FieldName(member), SqlMacros.SqlValue(newValue), id_);
@@ -234,9 +234,9 @@ public class ClientOld : IdObject<ClientOld>
         {
             try
             {
-                string query2 = "insert into clients(firstname,lastname) values('{0}','{1}');SELECT LAST_INSERT_ID();";
+                string query = "insert into clients(firstname,lastname) values('{0}','{1}');SELECT LAST_INSERT_ID();";
                 long newClientId = 0;
-                if (Sql.InsertRow(SqlMacros.QueryCommand(string.Format(query2, SqlText(FirstName), SqlText(LastName)), conn, tran), ref newClientId, ref err))
+                if (Sql.InsertRow(SqlMacros.QueryCommand(string.Format(query, SqlText(FirstName), SqlText(LastName)), conn, tran), ref newClientId, ref err))
                 {                    
                     id_ = (uint)newClientId;
                     return true;
