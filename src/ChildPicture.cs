@@ -26,8 +26,8 @@ public class ChildPicture
         var uid = getuid(child);
         if (child > 0)
         {
-            var obj = FileNetworkItem.Get(Section, uid, false, true, null);
-            return obj != null ? obj.AsImage : Empty;
+            var item = FileNetworkItem.Get(Section, uid, false, true, null);
+            return item != null ? item.AsImage : Empty;
         }
         return null;
     }
@@ -37,8 +37,8 @@ public class ChildPicture
         var uid = getuid(child);
         if (child > 0)
         {
-            var obj = FileNetworkItem.Save(path, Section, false, true, uid, null);
-            return obj != null ? obj.AsImage != null : false;
+            var item = FileNetworkItem.Save(path, Section, false, true, uid, null);
+            return item != null ? item.AsImage != null : false;
         }
         return false;
     }
