@@ -119,11 +119,11 @@ public class WeeklyInvoice
 			if (min!=null) {
 				to = to.AddDays(6-(int)to.DayOfWeek);
 				List<ClientVisit> visits = new List<ClientVisit>();
-				VacationOld.List_t vacations_ = new VacationOld.List_t();
+				VacationOld.List_t vacations = new VacationOld.List_t();
 				bool visits_ok = true;
 				try {
 					visits = ClientVisitFacade.Instance.LoadById(conn, client.Id, to);
-						VacationOld.LoadList(CMN.DB.Select("select * from vacations where client = "+client.Id.ToString()+" and date <="+SqlMacros.SqlValue(to), CMN.Adapt.Open), vacations_);
+						VacationOld.LoadList(CMN.DB.Select("select * from vacations where client = "+client.Id.ToString()+" and date <="+SqlMacros.SqlValue(to), CMN.Adapt.Open), vacations);
 				} catch {
 					visits_ok = false;
 				}
@@ -139,7 +139,7 @@ public class WeeklyInvoice
 					
 					var NOV = new DateTime(2011, 8, 10);
 					var NOV2 = new DateTime(2014, 8, 6);
-					foreach(var v in vacations_) {
+					foreach(var v in vacations) {
 						var d = v.Date.Date; DateTime dt = d.AddDays(-(int)v.Date.Date.DayOfWeek);
 						if(ret.ContainsKey(dt)) {
 							ret[dt].Vacations.Add(v);
