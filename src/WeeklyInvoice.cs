@@ -137,8 +137,8 @@ public class WeeklyInvoice
 						cur = cur.AddDays(7);
 					}
 					
-					var NOV = new DateTime(2011, 8, 10);
-					var NOV2 = new DateTime(2014, 8, 6);
+					var preKBilledFrom = new DateTime(2011, 8, 10);
+					var preKBilledUntil = new DateTime(2014, 8, 6);
 					foreach(var v in vacations) {
 						var d = v.Date.Date; DateTime dt = d.AddDays(-(int)v.Date.Date.DayOfWeek);
 						if(ret.ContainsKey(dt)) {
@@ -146,7 +146,7 @@ public class WeeklyInvoice
 						}											
 					}
 					foreach(var v in visits) {
-						if((v.Date >= NOV && v.Date < NOV2) || !client.InGroup( 4, v.Date) || v.Afterschool) {
+						if((v.Date >= preKBilledFrom && v.Date < preKBilledUntil) || !client.InGroup( 4, v.Date) || v.Afterschool) {
 							var d = v.Date; DateTime dt = d.AddDays(-(int)v.Date.DayOfWeek);
 							if(ret.ContainsKey(dt)) {
 								ret[dt].Visits.Add(v);
