@@ -368,10 +368,10 @@ public class Sql
             if (last.Length == 0) return retVal;
             else if (retVal != null)
             {
-                IMembers obj = null;
-                if (retVal.GetType().GetInterface("IMembers") != null) obj = (IMembers)retVal;
-                else obj = getIMember(first, retVal);
-                if (obj != null) return obj.get(last);
+                IMembers memberObject = null;
+                if (retVal.GetType().GetInterface("IMembers") != null) memberObject = (IMembers)retVal;
+                else memberObject = getIMember(first, retVal);
+                if (memberObject != null) return memberObject.get(last);
             }
             return null;
         }
@@ -382,12 +382,12 @@ public class Sql
             parseMemberName(member, ref first, ref last);
             if (last.Length == 0){ values_[first] = value; return; }
             object o = get(first);
-            IMembers obj = null;
-            if (o.GetType().GetInterface("IMembers") != null) obj = (IMembers)o;
-            else obj = getIMember(member, o);
-            if (obj != null) // for String
+            IMembers memberObject = null;
+            if (o.GetType().GetInterface("IMembers") != null) memberObject = (IMembers)o;
+            else memberObject = getIMember(member, o);
+            if (memberObject != null) // for String
             {
-                obj.set(last, value);
+                memberObject.set(last, value);
             }
         }
 
