@@ -516,11 +516,11 @@ namespace UI
 
         void RefreshMeals() 
         {
-            bool v3 = false;
-            bool[] vl = new bool[]{false,false,false,false,false};
-            bool v1 = false;
-            bool v2 = false;
-            bool af = false;
+            bool ratioVisible = false;
+            bool[] meals = new bool[]{false,false,false,false,false};
+            bool mealsEnabled = false;
+            bool afterSchoolEnabled = false;
+            bool afterSchool = false;
 
             int row = gvTable.CurrentCell.RowIndex;
             int col = gvTable.CurrentCell.ColumnIndex;
@@ -532,7 +532,7 @@ namespace UI
                     RatioOld r = ratios_.Get(dt.Date,group.Id);
                     btnStaff10.Text = r == null || r.Staff10 == 0 ? "" : r.Staff10.ToString();
                     btnStaff12.Text = r == null || r.Staff12 == 0 ? "" : r.Staff12.ToString();
-                    v3 = true;
+                    ratioVisible = true;
                 }
 
                 if(row >= 0 && row < clients_.Count) {
@@ -541,11 +541,11 @@ namespace UI
                     if (v != null) {
                         foreach (CheckBox cb in chkMeals) {
                             int mi = Convert.ToInt32(cb.Tag);
-                            vl[mi] = ClientVisitFacade.Instance.Meals(mi,v);
+                            meals[mi] = ClientVisitFacade.Instance.Meals(mi,v);
                         }
-                        v1 = true;
-                        v2 = true;
-                        af = v.Afterschool;
+                        mealsEnabled = true;
+                        afterSchoolEnabled = true;
+                        afterSchool = v.Afterschool;
                     }
                 }
             }
@@ -554,17 +554,17 @@ namespace UI
             blockSignals_ = true;
 
 
-            if (pnRatio.Visible != v3) 
-                pnRatio.Visible = v3;
-            if (pnMeals.Enabled != v1) 
-                pnMeals.Enabled = v1;
-            if (chkAfterSchool.Checked != af) 
-                chkAfterSchool.Checked = af;
-            if (chkAfterSchool.Enabled != v2) 
-                chkAfterSchool.Enabled = v2;
+            if (pnRatio.Visible != ratioVisible) 
+                pnRatio.Visible = ratioVisible;
+            if (pnMeals.Enabled != mealsEnabled) 
+                pnMeals.Enabled = mealsEnabled;
+            if (chkAfterSchool.Checked != afterSchool) 
+                chkAfterSchool.Checked = afterSchool;
+            if (chkAfterSchool.Enabled != afterSchoolEnabled) 
+                chkAfterSchool.Enabled = afterSchoolEnabled;
             for (int i = 0; i < chkMeals.Length; i++) { 
-                if (chkMeals[i].Checked != vl[i])
-                    chkMeals[i].Checked = vl[i];
+                if (chkMeals[i].Checked != meals[i])
+                    chkMeals[i].Checked = meals[i];
             }
 
             blockSignals_ = blockSig;
