@@ -1029,8 +1029,8 @@ namespace UI
                 return;
 
             var client = clients_[prow];
-            uint cin = 4;
-            bool needSign = (selgrp == null || selgrp.Id == 0 ? client.InGroup(cin, from_, to_) : selgrp.Id == cin) || client.IsCaps;
+            uint preKGroup = 4;
+            bool needSign = (selgrp == null || selgrp.Id == 0 ? client.InGroup(preKGroup, from_, to_) : selgrp.Id == preKGroup) || client.IsCaps;
             MonthlyPickupReportOpen(dt.Date,client,needSign);
         }
 
@@ -1055,8 +1055,8 @@ namespace UI
                 return;
 
             var client = clients_[prow];
-            uint cin = 4;
-            bool needSign = (selgrp == null || selgrp.Id == 0 ? client.InGroup(cin, from_, to_) : selgrp.Id == cin) || client.IsCaps;
+            uint preKGroup = 4;
+            bool needSign = (selgrp == null || selgrp.Id == 0 ? client.InGroup(preKGroup, from_, to_) : selgrp.Id == preKGroup) || client.IsCaps;
             MonthlyDropOffReportOpen(dt.Date,client,needSign);
         }
 
