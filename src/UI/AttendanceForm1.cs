@@ -1065,31 +1065,31 @@ namespace UI
             if (string.IsNullOrWhiteSpace(name)) { 
                 return new string[] { "", "" };
             }
-           var cs = name.Split(new string[] {" "},StringSplitOptions.RemoveEmptyEntries);
+           var parts = name.Split(new string[] {" "},StringSplitOptions.RemoveEmptyEntries);
 
-            if (cs.Length < 2) {
-                return new string[] { "", cs[0] };
+            if (parts.Length < 2) {
+                return new string[] { "", parts[0] };
             }
 
             string firstName = client.FirstName;
             string lastName = client.LastName;
 
-            if (lastName.Equals(cs[0], StringComparison.CurrentCultureIgnoreCase))
-                return new string[] { cs[1], cs[0] };
+            if (lastName.Equals(parts[0], StringComparison.CurrentCultureIgnoreCase))
+                return new string[] { parts[1], parts[0] };
 
-            if (lastName.Equals(cs[0] + ",",StringComparison.CurrentCultureIgnoreCase))
-                return new string[] { cs[1], cs[0].Trim(new char[] { ',' }) };
+            if (lastName.Equals(parts[0] + ",",StringComparison.CurrentCultureIgnoreCase))
+                return new string[] { parts[1], parts[0].Trim(new char[] { ',' }) };
 
-            if (lastName.Equals(cs[0] + "a",StringComparison.CurrentCultureIgnoreCase))
-                return new string[] { cs[1], cs[0] };
+            if (lastName.Equals(parts[0] + "a",StringComparison.CurrentCultureIgnoreCase))
+                return new string[] { parts[1], parts[0] };
 
-            if (lastName.Equals(cs[1],StringComparison.CurrentCultureIgnoreCase))
-                return new string[] { cs[0], cs[1] };
+            if (lastName.Equals(parts[1],StringComparison.CurrentCultureIgnoreCase))
+                return new string[] { parts[0], parts[1] };
 
-            if (lastName.Equals(cs[1] + "a",StringComparison.CurrentCultureIgnoreCase))
-            return new string[] { cs[0], cs[1] };
+            if (lastName.Equals(parts[1] + "a",StringComparison.CurrentCultureIgnoreCase))
+            return new string[] { parts[0], parts[1] };
 
-            return new string[] { cs[0], cs[1] };
+            return new string[] { parts[0], parts[1] };
         }
         private void toolStripButton12_Click(object sender, EventArgs e)
         {
