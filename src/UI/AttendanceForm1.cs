@@ -613,17 +613,17 @@ namespace UI
             if(gvTable.ColumnCount == 0 || WindowState == FormWindowState.Minimized)
                 return;
 
-            int total = 30;
-            int totalCol = 0;
+            int otherWidth = 30;
+            int dayCols = 0;
             for(int i=0;i<gvTable.ColumnCount;i++) {
                 if(gvTable.Columns[i].Name.StartsWith("day")) {
-                    totalCol++;
+                    dayCols++;
                 } else {
-                    total += gvTable.Columns[i].Width;
+                    otherWidth += gvTable.Columns[i].Width;
                 }
             }
 
-            int w = (Width-total)/totalCol;
+            int w = (Width-otherWidth)/dayCols;
             if(w < 10) {
                 w = 10;
             }
