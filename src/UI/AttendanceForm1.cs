@@ -108,8 +108,8 @@ namespace UI
             gvFooter.RowHeadersVisible = false;
             gvTable.EnableHeadersVisualStyles = false;
             gvFooter.EnableHeadersVisualStyles = false;
-            int tableWidth =  50;
-            int columnWidth = 40;
+            int groupColWidth =  50;
+            int totalColWidth = 40;
             colWidth = 17;
 
             Width = Global.Screen.Width;
@@ -128,13 +128,13 @@ namespace UI
             col0.DataPropertyName = "";
             col0.ReadOnly = true;
 			col0.AutoSizeMode = DataGridViewAutoSizeColumnMode.NotSet;
-            col0.Width = tableWidth;
+            col0.Width = groupColWidth;
             gvTable.Columns.Add(col0);
             col0 = new DataGridViewTextBoxColumn();
             col0.HeaderText = "";
             col0.ReadOnly = true;
 			col0.AutoSizeMode = DataGridViewAutoSizeColumnMode.NotSet;
-            col0.Width = tableWidth;
+            col0.Width = groupColWidth;
             gvFooter.Columns.Add(col0);
 
 
@@ -197,8 +197,8 @@ namespace UI
             col.HeaderText = "Total";
             col.ReadOnly = true;
 			col.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-            col.Width = columnWidth;
-            col.MinimumWidth = columnWidth;
+            col.Width = totalColWidth;
+            col.MinimumWidth = totalColWidth;
             col.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             col.DefaultCellStyle.BackColor = Color.AliceBlue;
             col.Name = "Total";
@@ -208,8 +208,8 @@ namespace UI
             col = new DataGridViewTextBoxColumn();
             col.ReadOnly = true;
 			col.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-            col.Width = columnWidth;
-            col.MinimumWidth = columnWidth;
+            col.Width = totalColWidth;
+            col.MinimumWidth = totalColWidth;
             col.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             col.DefaultCellStyle.BackColor = Color.AliceBlue;
             gvFooter.Columns.Add(col);
