@@ -226,7 +226,7 @@ namespace UI
         }
 
         void RefreshClients() {
-            DateTime dt = DateTime.Now;
+            DateTime started = DateTime.Now;
             drawCellTime = 0;
             var old = Cursor;
             Cursor = Cursors.WaitCursor;
@@ -242,20 +242,20 @@ namespace UI
             for(int i=0;i<clients_.Count;i++) {
                 string sched = clients_[i].getString("schedule");
                 ClientOld clt = clients_[i];
-                List<DateTime> list = new List<DateTime>();
+                List<DateTime> plannedDays = new List<DateTime>();
                 for (DateTime schDt=from_.Date.Date;schDt<=to_.Date.Date;schDt=schDt.AddDays(1)) {
                     if (sched.Length != 7) 
                         continue;
                     if (sched[(int)schDt.DayOfWeek] == '1') {
-                        list.Add(schDt);
+                        plannedDays.Add(schDt);
                     }
                 }
-                if (list.Any())
-                    planned_[clt.Id] = new HashSet<DateTime>(list);
+                if (plannedDays.Any())
+                    planned_[clt.Id] = new HashSet<DateTime>(plannedDays);
             }
             FillVisits(); 
             Cursor = old;
-            var spent = (DateTime.Now-dt).TotalMilliseconds;
+            var spent = (DateTime.Now-started).TotalMilliseconds;
         }
 
         private void AttendanceForm1_Load(object sender, EventArgs e)
