@@ -411,7 +411,7 @@ namespace UI
             if (v != null) {
                 if(v.Id > 0) {
                         try {
-                            ((DBMapper.BaseFacadeWC<ClientVisit>)ClientVisitFacade.Instance).Delete(cnn,trans,v);
+                            ClientVisitFacade.Instance.Delete(cnn,trans,v);
                             trans.Commit();
                         } catch (Exception e) {
                             trans.Rollback();
@@ -578,7 +578,7 @@ namespace UI
                 IDbTransaction trans = DB.BeginTransaction(cnn);
                 try {
                     v = new ClientVisit() { Date = date, ClientId = client.Id, Meals = "11110" };
-                    ((DBMapper.BaseFacadeWC<ClientVisit>)ClientVisitFacade.Instance).Save(cnn,trans,v);
+                    ClientVisitFacade.Instance.Save(cnn,trans,v);
                     trans.Commit();
                     visits_.Add(v);
                 } catch (Exception e) {
