@@ -243,7 +243,7 @@ namespace UI
                 string sched = clients_[i].getString("schedule");
                 ClientOld clt = clients_[i];
                 List<DateTime> plannedDays = new List<DateTime>();
-                for (DateTime schDt=from_.Date.Date;schDt<=to_.Date.Date;schDt=schDt.AddDays(1)) {
+                for (DateTime schDt=from_.Date;schDt<=to_.Date;schDt=schDt.AddDays(1)) {
                     if (sched.Length != 7) 
                         continue;
                     if (sched[(int)schDt.DayOfWeek] == '1') {
