@@ -892,7 +892,7 @@ namespace UI
             var saveFileDialog1 = new SaveFileDialog();
             saveFileDialog1.Filter = "CSV files | *.csv";
             saveFileDialog1.RestoreDirectory = false;
-            saveFileDialog1.FileName = string.Format("Birthdays in CSV .csv");
+            saveFileDialog1.FileName = "Birthdays in CSV .csv";
             if ( saveFileDialog1.ShowDialog() == DialogResult.OK) {
                 File.WriteAllText(saveFileDialog1.FileName,csv);
                 Process.Start(Path.GetDirectoryName(saveFileDialog1.FileName));
@@ -1119,7 +1119,7 @@ namespace UI
             var saveFileDialog1 = new SaveFileDialog();
             saveFileDialog1.Filter = "CSV files | *.csv";
             saveFileDialog1.RestoreDirectory = false;
-            saveFileDialog1.FileName = string.Format("export in CSV .csv");
+            saveFileDialog1.FileName = "export in CSV .csv";
             if ( saveFileDialog1.ShowDialog() == DialogResult.OK) {
                 File.WriteAllText(saveFileDialog1.FileName,csv);
                 Process.Start(Path.GetDirectoryName(saveFileDialog1.FileName));
