@@ -37,7 +37,7 @@ namespace UI
         Dictionary<uint, int> clientcount = new Dictionary<uint, int>();
         Dictionary<int, int> daycount = new Dictionary<int, int>();
         Dictionary<uint, HashSet<DateTime>> planned_ = new Dictionary<uint, HashSet<DateTime>>();
-        Font f1;
+        Font bigBoldFont;
         bool blockSignals_ = false;
         RatioOld.Daily ratios_ = new RatioOld.Daily();
         double drawCellTime;
@@ -118,8 +118,8 @@ namespace UI
 
             gvTable.AutoGenerateColumns = false;
             gvFooter.AutoGenerateColumns = false;
-            f1 = gvTable.Font;
-            f1 = new Font(f1.FontFamily,f1.Size+6,FontStyle.Bold,f1.Unit,f1.GdiCharSet);
+            bigBoldFont = gvTable.Font;
+            bigBoldFont = new Font(bigBoldFont.FontFamily,bigBoldFont.Size+6,FontStyle.Bold,bigBoldFont.Unit,bigBoldFont.GdiCharSet);
 
 
             DataGridViewColumn col0 = new DataGridViewTextBoxColumn();
