@@ -606,7 +606,7 @@ namespace UI
 
         }
 
-        string[] hightlighted = new string[]{"FirstName","LastName"};
+        string[] highlighted = new string[]{"FirstName","LastName"};
 
         void AdjustTable() 
         {
@@ -731,7 +731,7 @@ namespace UI
             if(blockSignals_) {
                 return;
             }
-            foreach(string nm in hightlighted) {
+            foreach(string nm in highlighted) {
                 var cell = gvTable.Rows[idx].Cells[nm];
                 cell.Style.BackColor = Color.White;
                 cell.Style.ForeColor = Color.Black;
@@ -743,7 +743,7 @@ namespace UI
             if(blockSignals_) {
                 return;
             }
-            foreach(string nm in hightlighted) {
+            foreach(string nm in highlighted) {
                 var cell = gvTable.Rows[idx].Cells[nm];
                 cell.Style.BackColor = SystemColors.Highlight;
                 cell.Style.ForeColor = SystemColors.HighlightText;
