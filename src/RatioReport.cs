@@ -6,9 +6,8 @@ using DataModel;
 using TELBELIA.DomainModel.ChildCare;
 using TELBELIA.Persistence.ChildCare;
 
-using Parent = TELBELIA.Report.PrintService.Common.Page;
+using Page = TELBELIA.Report.PrintService.Common.Page;
 using Style = TELBELIA.Report.PrintService.Common.Style;
-using Child = TELBELIA.Report.PrintService.Common.Table;
 using Table = TELBELIA.Report.PrintService.Common.Table;
 using Document = TELBELIA.Report.PrintService.Common.Document;
 using RectangleStyle = TELBELIA.Report.PrintService.Common.RectangleStyle;
@@ -51,7 +50,7 @@ public class RatioReport : Document
     public override void Create()
     {
         Style def = new Style();
-        Parent page = AddPage();
+        Page page = AddPage();
         page.Table.AppendRow(new object[] { "Daily Ratio Check on " + DTime.IntervalText(from_, to_) });
         for (int j = 0; j < 2; j++)
         {
@@ -95,7 +94,7 @@ public class RatioReport : Document
                     lCol += 2;
                 }
             }
-            t.SetColumnWidth(Child.Column.SizePolicy.MinFit, new int[] { 0, 1 });
+            t.SetColumnWidth(Table.Column.SizePolicy.MinFit, new int[] { 0, 1 });
         }
          
     }   
