@@ -58,10 +58,10 @@ public class RatioReport : Document
             t.Add(0, 0, new object[] { DTime.ToPM_AM_Time(TimeSpan.FromHours(10 + j * 2)) });
             t.Add(0, 1, new object[] { " ", 2 });
             int i = 2;
-            for (DateTime id = from_; id <= to_; id = id.AddDays(1))
+            for (DateTime day = from_; day <= to_; day = day.AddDays(1))
             {
-                t.Add(i, 1, new object[] { id.DayOfWeek.ToString().Substring(0, 3) });
-                t.Add(i, 2, new object[] { id.Day.ToString() });
+                t.Add(i, 1, new object[] { day.DayOfWeek.ToString().Substring(0, 3) });
+                t.Add(i, 2, new object[] { day.Day.ToString() });
                 i++;
             }
             t.SetBorder(1, RectangleStyle.Border.Bottom, 0.01f);
@@ -77,13 +77,13 @@ public class RatioReport : Document
                     i = 2;
                     t.SetBorder(lCol, RectangleStyle.Border.Bottom, 0.01f);
                     t.SetBorder(lCol+1, RectangleStyle.Border.Bottom, 0.01f);
-                    for (DateTime id = from_; id <= to_; id = id.AddDays(1))
+                    for (DateTime day = from_; day <= to_; day = day.AddDays(1))
                     {
-                        int children = total.ContainsKey(id) && total[id].ContainsKey(group.Id)? total[id][group.Id] : 0;
+                        int children = total.ContainsKey(day) && total[day].ContainsKey(group.Id)? total[day][group.Id] : 0;
                         string tot = children == 0 ? "": children.ToString();
-                        if (group.Id == 1 && total.ContainsKey(id) && total[id].ContainsKey(6) && total[id][6] > 0) tot += "+" + total[id][6].ToString();
+                        if (group.Id == 1 && total.ContainsKey(day) && total[day].ContainsKey(6) && total[day][6] > 0) tot += "+" + total[day][6].ToString();
                         t.Add(i, lCol, new object[] { tot, def.Center });
-                        RatioOld r = ratios_.Get(id, group.Id);
+                        RatioOld r = ratios_.Get(day, group.Id);
                         if (r == null) t.Add(i, lCol + 1, new object[] { "", def.Center });
                         else
                             t.Add(i, lCol + 1, new object[] { j == 0? r.Staff10.ToString().TrimStart(new char [] {'0'}): r.Staff12.ToString().TrimStart(new char[] { '0' }), def.Center });
