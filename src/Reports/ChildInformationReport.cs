@@ -41,8 +41,8 @@ namespace Reports
 			Image image = ChildPicture.Get(client_.Id);
 			if (image != null)
 			{
-				float heightInches = (float)image.Height / image.VerticalResolution;
-				float widthInches = (float)image.Width / image.HorizontalResolution;
+				float heightInches = image.Height / image.VerticalResolution;
+				float widthInches = image.Width / image.HorizontalResolution;
 				float pictureWidth = 2f;
 				TELBELIA.Report.PrintService.Common.Img img = new TELBELIA.Report.PrintService.Common.Img(image);
 				img.WidthPolicy = TELBELIA.Report.PrintService.Common.Item.SizePolicy.PIXELS;
