@@ -31,7 +31,7 @@ namespace Reports
 		public override void Create()
 		{
 			TELBELIA.Report.PrintService.Common.Page page = AddPage();
-			TELBELIA.Report.PrintService.Common.Table table = page.Table.AppendTable(Array.Empty<int>());
+			TELBELIA.Report.PrintService.Common.Table table = page.Table.AppendTable();
 			table.Add(0, 0, Company.Name.ToUpper(), styleTitle);
 			table.Add(0, 1, Company.Address, styleAddress);
 			table.Add(0, 2, Company.City + ", " + Company.State + " " + Company.Zip, styleAddress);
@@ -47,7 +47,7 @@ namespace Reports
 				TELBELIA.Report.PrintService.Common.Img img = new TELBELIA.Report.PrintService.Common.Img(image);
 				img.WidthPolicy = TELBELIA.Report.PrintService.Common.Item.SizePolicy.PIXELS;
 				img.HeightPolicy = TELBELIA.Report.PrintService.Common.Item.SizePolicy.PIXELS;
-				TELBELIA.Report.PrintService.Common.Table pictureTable = table.AddTable(2, 0, Array.Empty<int>());
+				TELBELIA.Report.PrintService.Common.Table pictureTable = table.AddTable(2, 0);
 				pictureTable.Add(0, 0, img);
 				pictureTable.Width = pictureWidth;
 				pictureTable.SetColumnWidth(pictureWidth, TELBELIA.Report.PrintService.Common.Table.Column.SizePolicy.CM, 0);
