@@ -47,19 +47,19 @@ namespace Reports
 			table.Width = page.Width;
 			table.margin = 0f;
 			RectangleF layoutRectangle = default(RectangleF);
-			Table table2 = table.AddTable(0, 2, 4);
-			table2.Width = table.Width;
-			table2.Add(0, 0, Company.Name.ToUpper(), styleTitle);
-			table2.Add(1, 0, Company.Address, styleAddress);
-			table2.Add(1, 1, Company.City + ", " + Company.State + " " + Company.Zip, styleAddress);
-			table2.Add(1, 2, "Phone: " + Company.Phone, styleAddress);
-			table2.Add(1, 3, "Fax: " + Company.Fax, styleAddress);
-			for (int i = 0; i < table2.Rows.Count; i++)
+			Table subTable = table.AddTable(0, 2, 4);
+			subTable.Width = table.Width;
+			subTable.Add(0, 0, Company.Name.ToUpper(), styleTitle);
+			subTable.Add(1, 0, Company.Address, styleAddress);
+			subTable.Add(1, 1, Company.City + ", " + Company.State + " " + Company.Zip, styleAddress);
+			subTable.Add(1, 2, "Phone: " + Company.Phone, styleAddress);
+			subTable.Add(1, 3, "Fax: " + Company.Fax, styleAddress);
+			for (int i = 0; i < subTable.Rows.Count; i++)
 			{
-				table2.Columns[1].AdjustWidthByCell(i, e.Graphics);
-				table2.Rows[i].Height = 0.25f;
+				subTable.Columns[1].AdjustWidthByCell(i, e.Graphics);
+				subTable.Rows[i].Height = 0.25f;
 			}
-			table2.GetCell(0, 0).RowSpan = 4;
+			subTable.GetCell(0, 0).RowSpan = 4;
 			if (currentPage_ != 1)
 			{
 				return;
@@ -67,7 +67,7 @@ namespace Reports
 			table.Add(0, "INFORMATION", styleTitle);
 			table.Add(0, " ", "");
 			table.Add(0, " ", "");
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[6]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[6]
 			{
 				"CLIENT'S NAME:",
 				styleSimple,
@@ -76,7 +76,7 @@ namespace Reports
 				" ",
 				""
 			}, e.Graphics);
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[12]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[12]
 			{
 				"ENROLL DATE:",
 				styleSimple,
@@ -91,11 +91,11 @@ namespace Reports
 				" ",
 				""
 			}, e.Graphics);
-			for (int j = 0; j < table2.Columns.Count; j++)
+			for (int j = 0; j < subTable.Columns.Count; j++)
 			{
-				table2.Columns[j].AdjustWidthByCell(0, e.Graphics);
+				subTable.Columns[j].AdjustWidthByCell(0, e.Graphics);
 			}
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[26]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[26]
 			{
 				"AGE: ",
 				styleSimple,
@@ -124,38 +124,38 @@ namespace Reports
 				client_.RaceName,
 				styleData
 			}, e.Graphics);
-			for (int k = 0; k < table2.Columns.Count; k++)
+			for (int k = 0; k < subTable.Columns.Count; k++)
 			{
-				table2.Columns[k].AdjustWidthByCell(0, e.Graphics);
+				subTable.Columns[k].AdjustWidthByCell(0, e.Graphics);
 			}
-			OperationOld operationOld = client_.EligibilityOperation(DateTime.Now.Date);
-			DTime dTime = client_.getDate("immdate");
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[12]
+			OperationOld eligibility = client_.EligibilityOperation(DateTime.Now.Date);
+			DTime immunizationDate = client_.getDate("immdate");
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[12]
 			{
 				"CERTIFICATE OF IMMUNIZATION:",
 				styleSimple,
-				DTime.ToMMddyyyy(dTime),
+				DTime.ToMMddyyyy(immunizationDate),
 				styleData,
 				" ",
 				"",
 				"ELIGIBILITY:",
 				styleSimple,
-				(operationOld == null) ? " " : operationOld.TypeName.Replace("Eligibility ", ""),
+				(eligibility == null) ? " " : eligibility.TypeName.Replace("Eligibility ", ""),
 				styleData,
 				" ",
 				""
 			}, e.Graphics);
-			for (int l = 0; l < table2.Columns.Count; l++)
+			for (int l = 0; l < subTable.Columns.Count; l++)
 			{
-				table2.Columns[l].AdjustWidthByCell(0, e.Graphics);
+				subTable.Columns[l].AdjustWidthByCell(0, e.Graphics);
 			}
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[2]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[2]
 			{
 				" ",
 				""
 			}, e.Graphics);
-			table2.bottomBorderWidth = 0.01f;
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[10]
+			subTable.bottomBorderWidth = 0.01f;
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[10]
 			{
 				"CLIENT'S ADDRESS:",
 				styleSimple,
@@ -168,14 +168,14 @@ namespace Reports
 				client_.getString("Room"),
 				styleData
 			}, e.Graphics);
-			for (int m = 0; m < table2.Columns.Count; m++)
+			for (int m = 0; m < subTable.Columns.Count; m++)
 			{
 				if (m != 2)
 				{
-					table2.Columns[m].AdjustWidthByCell(0, e.Graphics);
+					subTable.Columns[m].AdjustWidthByCell(0, e.Graphics);
 				}
 			}
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[22]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[22]
 			{
 				"CITY:",
 				styleSimple,
@@ -200,7 +200,7 @@ namespace Reports
 				" ",
 				""
 			}, e.Graphics);
-			for (int n = 0; n < table2.Columns.Count; n++)
+			for (int n = 0; n < subTable.Columns.Count; n++)
 			{
 				switch (n)
 				{
@@ -209,11 +209,11 @@ namespace Reports
 				case 9:
 					break;
 				default:
-					table2.Columns[n].AdjustWidthByCell(0, e.Graphics);
+					subTable.Columns[n].AdjustWidthByCell(0, e.Graphics);
 					break;
 				}
 			}
-			string[] array = new string[5]
+			string[] birthRowTexts = new string[5]
 			{
 				"DATE OF BIRTH:",
 				DTime.ToMMddyyyy(client_.getDate("DBirth")),
@@ -221,24 +221,24 @@ namespace Reports
 				"SSN:",
 				client_.SSNReport
 			};
-			table2 = table.AddTable(0, 5, 2);
-			table2.Width = table.Width;
-			for (int num = 0; num < array.Length; num++)
+			subTable = table.AddTable(0, 5, 2);
+			subTable.Width = table.Width;
+			for (int index = 0; index < birthRowTexts.Length; index++)
 			{
-				int num2 = num % table2.Columns.Count;
-				int num3 = num / table2.Columns.Count;
-				table2.Add(num2, num3, array[num], ((num2 != 1 && num2 != 4 && num2 != 7) ? styleSimple : styleData) ?? "");
-				table2.Columns[num2].AdjustWidthByCell(num3, e.Graphics);
+				int col = index % subTable.Columns.Count;
+				int row = index / subTable.Columns.Count;
+				subTable.Add(col, row, birthRowTexts[index], ((col != 1 && col != 4 && col != 7) ? styleSimple : styleData) ?? "");
+				subTable.Columns[col].AdjustWidthByCell(row, e.Graphics);
 			}
-			table2.Columns[2].Width = 1f;
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[2]
+			subTable.Columns[2].Width = 1f;
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[2]
 			{
 				" ",
 				""
 			}, e.Graphics);
-			table2.bottomBorderWidth = 0.01f;
+			subTable.bottomBorderWidth = 0.01f;
 			table.Add(0, " ", "");
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[6]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[6]
 			{
 				"ALLERGIES:",
 				styleSimple,
@@ -247,29 +247,29 @@ namespace Reports
 				" ",
 				""
 			}, e.Graphics);
-			table2.Columns[0].AdjustWidthByCell(0, e.Graphics);
-			table2.Columns[1].AdjustWidthByCell(0, e.Graphics);
+			subTable.Columns[0].AdjustWidthByCell(0, e.Graphics);
+			subTable.Columns[1].AdjustWidthByCell(0, e.Graphics);
 			table.Add(0, " ", "");
 			table.Add(0, "EMERGENCY CONTACTS", styleTitle);
 			table.Add(0, " ", "");
-			table2 = table.AddTable(0, 7, 4);
-			table2.Width = table.Width;
-			string text = client_.getString("FatherPhoneC") + "[" + client_.getString("FatherPhoneExtC") + "]";
-			string text2 = client_.getString("FatherPhoneH") + "[" + client_.getString("FatherPhoneExtH") + "]";
-			string text3 = client_.getString("FatherPhoneW") + "[" + client_.getString("FatherPhoneExtW") + "]";
-			string text4 = client_.getString("MotherPhoneC") + "[" + client_.getString("MotherPhoneExtC") + "]";
-			string text5 = client_.getString("MotherPhoneH") + "[" + client_.getString("MotherPhoneExtH") + "]";
-			string text6 = client_.getString("MotherPhoneW") + "[" + client_.getString("MotherPhoneExtW") + "]";
-			string text7 = client_.getString("EmPhone1H") + "[" + client_.getString("EmPhoneExt1H") + "]";
-			string text8 = client_.getString("EmPhone2H") + "[" + client_.getString("EmPhoneExt2H") + "]";
-			text = text.Trim(' ', ',', '-', '(', ')', '[', ']');
-			text2 = text2.Trim(' ', ',', '-', '(', ')', '[', ']');
-			text3 = text3.Trim(' ', ',', '-', '(', ')', '[', ']');
-			text4 = text4.Trim(' ', ',', '-', '(', ')', '[', ']');
-			text5 = text5.Trim(' ', ',', '-', '(', ')', '[', ']');
-			text6 = text6.Trim(' ', ',', '-', '(', ')', '[', ']');
-			text7 = text7.Trim(' ', ',', '-', '(', ')', '[', ']');
-			text8 = text8.Trim(' ', ',', '-', '(', ')', '[', ']');
+			subTable = table.AddTable(0, 7, 4);
+			subTable.Width = table.Width;
+			string fatherCellPhone = client_.getString("FatherPhoneC") + "[" + client_.getString("FatherPhoneExtC") + "]";
+			string fatherHomePhone = client_.getString("FatherPhoneH") + "[" + client_.getString("FatherPhoneExtH") + "]";
+			string fatherWorkPhone = client_.getString("FatherPhoneW") + "[" + client_.getString("FatherPhoneExtW") + "]";
+			string motherCellPhone = client_.getString("MotherPhoneC") + "[" + client_.getString("MotherPhoneExtC") + "]";
+			string motherHomePhone = client_.getString("MotherPhoneH") + "[" + client_.getString("MotherPhoneExtH") + "]";
+			string motherWorkPhone = client_.getString("MotherPhoneW") + "[" + client_.getString("MotherPhoneExtW") + "]";
+			string emergencyPhone1 = client_.getString("EmPhone1H") + "[" + client_.getString("EmPhoneExt1H") + "]";
+			string emergencyPhone2 = client_.getString("EmPhone2H") + "[" + client_.getString("EmPhoneExt2H") + "]";
+			fatherCellPhone = fatherCellPhone.Trim(' ', ',', '-', '(', ')', '[', ']');
+			fatherHomePhone = fatherHomePhone.Trim(' ', ',', '-', '(', ')', '[', ']');
+			fatherWorkPhone = fatherWorkPhone.Trim(' ', ',', '-', '(', ')', '[', ']');
+			motherCellPhone = motherCellPhone.Trim(' ', ',', '-', '(', ')', '[', ']');
+			motherHomePhone = motherHomePhone.Trim(' ', ',', '-', '(', ')', '[', ']');
+			motherWorkPhone = motherWorkPhone.Trim(' ', ',', '-', '(', ')', '[', ']');
+			emergencyPhone1 = emergencyPhone1.Trim(' ', ',', '-', '(', ')', '[', ']');
+			emergencyPhone2 = emergencyPhone2.Trim(' ', ',', '-', '(', ')', '[', ']');
 			table.AddObjectRow(0, table.Rows.Count, new object[8]
 			{
 				"Father:",
@@ -285,15 +285,15 @@ namespace Reports
 			{
 				"PHONE (C):",
 				styleSimple,
-				text,
+				fatherCellPhone,
 				styleData,
 				", PHONE (H):",
 				styleSimple,
-				text2,
+				fatherHomePhone,
 				styleData,
 				", PHONE (W):",
 				styleSimple,
-				text3,
+				fatherWorkPhone,
 				styleData
 			}, e.Graphics, true);
 			table.AddObjectRow(0, table.Rows.Count, new object[8]
@@ -311,15 +311,15 @@ namespace Reports
 			{
 				"PHONE (C):",
 				styleSimple,
-				text4,
+				motherCellPhone,
 				styleData,
 				", PHONE (H):",
 				styleSimple,
-				text5,
+				motherHomePhone,
 				styleData,
 				", PHONE (W):",
 				styleSimple,
-				text6,
+				motherWorkPhone,
 				styleData
 			}, e.Graphics, true);
 			table.AddObjectRow(0, table.Rows.Count, new object[12]
@@ -330,7 +330,7 @@ namespace Reports
 				styleData,
 				", PHONE (H):",
 				styleSimple,
-				text7,
+				emergencyPhone1,
 				styleData,
 				", EMAIL:",
 				styleSimple,
@@ -345,7 +345,7 @@ namespace Reports
 				styleData,
 				", PHONE (H):",
 				styleSimple,
-				text8,
+				emergencyPhone2,
 				styleData,
 				", EMAIL:",
 				styleSimple,
@@ -353,7 +353,7 @@ namespace Reports
 				styleData
 			}, e.Graphics, true);
 			table.Add(0, " ", "");
-			table2 = table.AddObjectRow(0, table.Rows.Count, new object[4]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[4]
 			{
 				"Child's Living Arrangements:",
 				styleSimple,
