@@ -46,43 +46,43 @@ namespace Reports
 
 		public override void Create()
 		{
-            TELBELIA.Report.PrintService.Common.Page a = AddPage();
+            TELBELIA.Report.PrintService.Common.Page page = AddPage();
 
-            a.Table.AppendRow(new object[] { "EMERGENCY INFORMATION", styleTitle.Center });
-            a.Table.AppendRow(new object[] { "Child's Name:", styleSimple, client_.FullName, styleData, "Birthday:",
+            page.Table.AppendRow(new object[] { "EMERGENCY INFORMATION", styleTitle.Center });
+            page.Table.AppendRow(new object[] { "Child's Name:", styleSimple, client_.FullName, styleData, "Birthday:",
                 styleSimple.Right, DTime.ToMMddyyyy(client_.getDate("DBirth"), "/"), styleData});
-            a.Table.AppendRow(new object[] { "Home Address:", styleSimple, client_.getString("Address"), styleData, TELBELIA.Report.PrintService.Common.Table.Column.SizePolicy.Optimal, 
+            page.Table.AppendRow(new object[] { "Home Address:", styleSimple, client_.getString("Address"), styleData, TELBELIA.Report.PrintService.Common.Table.Column.SizePolicy.Optimal, 
                 " ", "Room#", styleSimple, TELBELIA.Report.PrintService.Common.Table.Column.SizePolicy.Optimal, " ", 
                 client_.getString("City") + ", " + client_.getString("State") + ", " + client_.getString("Zip"), styleData, 
                 TELBELIA.Report.PrintService.Common.Table.Column.SizePolicy.Optimal});
-            a.Table.AppendRow(new object[] { "Father's Name:", styleSimple, NA(client_.getString("FatherName")), styleData }).ColumnsAutosize();
-            a.Table.AppendRow(new object[] { "Contact Information:", styleSimple.Bold });
-            a.Table.AppendRow(new object[] { "Father:", "home:", NA(client_.getString("FatherPhoneH")), styleData, 
+            page.Table.AppendRow(new object[] { "Father's Name:", styleSimple, NA(client_.getString("FatherName")), styleData }).ColumnsAutosize();
+            page.Table.AppendRow(new object[] { "Contact Information:", styleSimple.Bold });
+            page.Table.AppendRow(new object[] { "Father:", "home:", NA(client_.getString("FatherPhoneH")), styleData, 
                     "mobile:", NA(client_.getString("FatherPhoneC")), styleData }).ColumnsAutosize();
-            a.Table.AppendRow(new object[] { " ", "work:", NA(client_.getString("FatherPhoneW")), styleData, 
+            page.Table.AppendRow(new object[] { " ", "work:", NA(client_.getString("FatherPhoneW")), styleData, 
                     "e-mail:", NA(client_.getString("FatherEmail")), styleData }).ColumnsAutosize();
-            a.Table.AppendRow(new object[] { "Mother's Name:", styleSimple, NA(client_.getString("MotherName")), styleData }).ColumnsAutosize();
-            a.Table.AppendRow(new object[] { "Mother:", "home:", NA(client_.getString("MotherPhoneH")), styleData, 
+            page.Table.AppendRow(new object[] { "Mother's Name:", styleSimple, NA(client_.getString("MotherName")), styleData }).ColumnsAutosize();
+            page.Table.AppendRow(new object[] { "Mother:", "home:", NA(client_.getString("MotherPhoneH")), styleData, 
                     "mobile:", NA(client_.getString("MotherPhoneC")), styleData }).ColumnsAutosize();
-            a.Table.AppendRow(new object[] { " ", "work:", NA(client_.getString("MotherPhoneW")), styleData, 
+            page.Table.AppendRow(new object[] { " ", "work:", NA(client_.getString("MotherPhoneW")), styleData, 
                     "e-mail:", NA(client_.getString("MotherEmail")), styleData }).ColumnsAutosize();
-            a.Table.AppendRow(new object[] { "Alternate Emergency Contact Person(s):", styleSimple.Bold });
-            a.Table.AppendRow(new object[] { "Name:", styleSimple, NA(client_.getString("EmName1")), styleData, 
+            page.Table.AppendRow(new object[] { "Alternate Emergency Contact Person(s):", styleSimple.Bold });
+            page.Table.AppendRow(new object[] { "Name:", styleSimple, NA(client_.getString("EmName1")), styleData, 
                     ", PHONE (H):", styleSimple, NA(client_.getString("EmPhone1H")), styleData }).ColumnsAutosize();
-            a.Table.AppendRow(new object[] { "Name:", styleSimple, NA(client_.getString("EmName2")), styleData, 
+            page.Table.AppendRow(new object[] { "Name:", styleSimple, NA(client_.getString("EmName2")), styleData, 
                     ", PHONE (H):", styleSimple, NA(client_.getString("EmPhone2H")), styleData }).ColumnsAutosize();
-            a.Table.AppendRow(new object[] { "Medical Information (allergies to medication, food, other substances, etc):", styleSimple });
-            a.Table.AppendRow(new object[] { NA(client_.getString("allergies")), styleData });
-            a.Table.AppendRow(new object[] { "Hospital Preference:", styleSimple, NA(client_.getString("hospital")), styleData });
-            a.Table.AppendRow(new object[] { "Child's Doctor:", styleSimple, NA(client_.getString("pcp")), styleData, "Phone:", NA(client_.getString("pcp_phone")), styleData });
-            a.Table.AppendRow(new object[] { "I agree that the operator may authorize the physician of his/her choice to provide emergency medical care in the event\n" + 
+            page.Table.AppendRow(new object[] { "Medical Information (allergies to medication, food, other substances, etc):", styleSimple });
+            page.Table.AppendRow(new object[] { NA(client_.getString("allergies")), styleData });
+            page.Table.AppendRow(new object[] { "Hospital Preference:", styleSimple, NA(client_.getString("hospital")), styleData });
+            page.Table.AppendRow(new object[] { "Child's Doctor:", styleSimple, NA(client_.getString("pcp")), styleData, "Phone:", NA(client_.getString("pcp_phone")), styleData });
+            page.Table.AppendRow(new object[] { "I agree that the operator may authorize the physician of his/her choice to provide emergency medical care in the event\n" + 
                 "that neither I, my spouse, alternate contact(s), nor my child's doctor can be located immediately." }).SetColumnWidth( 6.5f, Table.Column.SizePolicy.Fixed );
-            a.Table.AppendRow(new object[] { "\n\n" });
-            a.Table.AppendRow(new object[] { "Parent's Signature:", styleSimple, "________________________", 
+            page.Table.AppendRow(new object[] { "\n\n" });
+            page.Table.AppendRow(new object[] { "Parent's Signature:", styleSimple, "________________________", 
                     "Date:", "____________________" }).ColumnsAutosize();
-            a.Table.AppendRow(new object[] { "Operator's Signature:", styleSimple, "______________________", 
+            page.Table.AppendRow(new object[] { "Operator's Signature:", styleSimple, "______________________", 
                     "Date:", "____________________" }).ColumnsAutosize();
-            a.Table.SetRowHeight(0.4f);
+            page.Table.SetRowHeight(0.4f);
             
 
 			
