@@ -96,7 +96,7 @@ namespace Reports
             table2.Add(1, 0, "Client's Name", styleBold);
             table2.Add(2, 0, "Expiration Date", styleBold);
 
-            table2.Rows[0].Height = (float)rowHeight;
+            table2.Rows[0].Height = rowHeight;
 
             for (int i = 0; i < table2.Columns.Count; ++i)
             {
@@ -113,7 +113,7 @@ namespace Reports
                     table2.GetCell(j, i + 1).outerBorderWidth = 0.01f;
                     table2.Columns[j].AdjustWidthByCell(i + 1, e.Graphics);
                 }
-                table2.Rows[i + 1].Height = (float)rowHeight;
+                table2.Rows[i + 1].Height = rowHeight;
             }
 
             t.Print(e.Graphics, ref rect);
