@@ -37,8 +37,7 @@ namespace Reports
             int i = 0;
             foreach (var client in clients_)
             {
-                ClientOld ec = client;
-                var op = ec.EligibilityOperation(DateTime.Now.Date);
+                var op = client.EligibilityOperation(DateTime.Now.Date);
                 if (op == null || op.OperationType != OperationOld.Type.EligibilityF) continue;
                 if (op.Date >= DateTime.Now.Date.AddDays(-40)) continue; // still with free eligible
 
