@@ -29,9 +29,9 @@ namespace Reports
         public override bool PreloadData(IDbConnection conn)
         {
             clients_.Clear();
-            var list = new ClientOld.List_t();
-            ClientOld.LoadList(SqlMacros.QueryCommand("select * from clients", conn), list, ClientOld.ClientMemberInitializer.Initializer);
-            ClientOld.FilterActive(list, clients_, DateTime.Now.Date);
+            var allClients = new ClientOld.List_t();
+            ClientOld.LoadList(SqlMacros.QueryCommand("select * from clients", conn), allClients, ClientOld.ClientMemberInitializer.Initializer);
+            ClientOld.FilterActive(allClients, clients_, DateTime.Now.Date);
 
             records_.Clear();
             int i = 0;
@@ -41,13 +41,13 @@ namespace Reports
                 if (op == null || op.OperationType != OperationOld.Type.EligibilityF) continue;
                 if (op.Date >= DateTime.Now.Date.AddDays(-40)) continue; // still with free eligible
 
-                var list2 = new List<string>();
+                var record = new List<string>();
                 ++i;
-                list2.Add(i.ToString());
-                list2.Add(client.FullName);
-                list2.Add(" " + DTime.ToMMddyyyy(op.Date) + " ");
+                record.Add(i.ToString());
+                record.Add(client.FullName);
+                record.Add(" " + DTime.ToMMddyyyy(op.Date) + " ");
 
-                records_.Add(list2);
+                records_.Add(record);
             }
             return true;
         }
@@ -84,30 +84,30 @@ namespace Reports
             int rows = (int)((hleft - rowHeight) / rowHeight);
             if (rows > records_.Count - currentClient) rows = records_.Count - currentClient;
 
-            RepTable.Table table2 = t.AddTable(0, 3, rows + 1);
-            table2.Width = t.Width;
-            table2.Add(0, 0, "#", styleBold);
-            table2.Add(1, 0, "Client's Name", styleBold);
-            table2.Add(2, 0, "Eligibility F Date", styleBold);
+            RepTable.Table recordTable = t.AddTable(0, 3, rows + 1);
+            recordTable.Width = t.Width;
+            recordTable.Add(0, 0, "#", styleBold);
+            recordTable.Add(1, 0, "Client's Name", styleBold);
+            recordTable.Add(2, 0, "Eligibility F Date", styleBold);
 
-            table2.Rows[0].Height = rowHeight;
+            recordTable.Rows[0].Height = rowHeight;
 
-            for (int i = 0; i < table2.Columns.Count; ++i)
+            for (int i = 0; i < recordTable.Columns.Count; ++i)
             {
-                table2.GetCell(i, 0).outerBorderWidth = 0.01f;
-                table2.Columns[i].AdjustWidthByCell(0, e.Graphics);
+                recordTable.GetCell(i, 0).outerBorderWidth = 0.01f;
+                recordTable.Columns[i].AdjustWidthByCell(0, e.Graphics);
             }
 
             for (int i = 0; i < rows; i++)
             {
-                List<string> list = records_[currentClient + i];
-                for (int j = 0; j < list.Count; j++)
+                List<string> record = records_[currentClient + i];
+                for (int j = 0; j < record.Count; j++)
                 {
-                    table2.Add(j, i + 1, list[j], style);
-                    table2.GetCell(j, i + 1).outerBorderWidth = 0.01f;
-                    table2.Columns[j].AdjustWidthByCell(i + 1, e.Graphics);
+                    recordTable.Add(j, i + 1, record[j], style);
+                    recordTable.GetCell(j, i + 1).outerBorderWidth = 0.01f;
+                    recordTable.Columns[j].AdjustWidthByCell(i + 1, e.Graphics);
                 }
-                table2.Rows[i + 1].Height = rowHeight;
+                recordTable.Rows[i + 1].Height = rowHeight;
             }
 
             t.Print(e.Graphics, ref rect);
