@@ -43,33 +43,33 @@ namespace Reports
 		public override bool PreloadData(IDbConnection conn)
 		{
 			clients_.Clear();
-			BaseObject<ClientOld>.List_t list_t = new BaseObject<ClientOld>.List_t();
-			BaseObject<ClientOld>.LoadList(SqlMacros.QueryCommand("select * from clients", conn), list_t, ClientOld.ClientMemberInitializer.Initializer);
-			ClientOld.FilterActive(list_t, clients_, DateTime.Now.Date);
+			BaseObject<ClientOld>.List_t allClients = new BaseObject<ClientOld>.List_t();
+			BaseObject<ClientOld>.LoadList(SqlMacros.QueryCommand("select * from clients", conn), allClients, ClientOld.ClientMemberInitializer.Initializer);
+			ClientOld.FilterActive(allClients, clients_, DateTime.Now.Date);
 			records_.Clear();
-			int num = 0;
-			foreach (ClientOld item in clients_)
+			int count = 0;
+			foreach (ClientOld client in clients_)
 			{
-				DTime dTime = item.getDate("immdate");
-				if (dTime != null && dTime.Date >= DateTime.Now.Date.AddDays(14.0))
+				DTime immunizationDate = client.getDate("immdate");
+				if (immunizationDate != null && immunizationDate.Date >= DateTime.Now.Date.AddDays(14.0))
 				{
 					continue;
 				}
-				List<string> list = new List<string>();
-				num++;
-				list.Add(num + "");
-				list.Add(item.FullName);
-				list.Add(" " + DTime.ToMMddyyyy(dTime) + " ");
-				records_.Add(list);
+				List<string> record = new List<string>();
+				count++;
+				record.Add(count + "");
+				record.Add(client.FullName);
+				record.Add(" " + DTime.ToMMddyyyy(immunizationDate) + " ");
+				records_.Add(record);
 			}
 			return true;
 		}
 
 		public override void PrintPage(PrintPageEventArgs e)
 		{
-			float num = page.Top;
+			float y = page.Top;
 			Table table = new Table();
-			table.Location = new PointF(page.Left, num + 0.1f);
+			table.Location = new PointF(page.Left, y + 0.1f);
 			table.Width = page.Width;
 			table.margin = 0f;
 			RectangleF layoutRectangle = default(RectangleF);
@@ -81,44 +81,44 @@ namespace Reports
 				style
 			}, e.Graphics);
 			table.Print(e.Graphics, ref layoutRectangle);
-			num = layoutRectangle.Bottom;
-			float num2 = page.Height - num;
+			y = layoutRectangle.Bottom;
+			float hleft = page.Height - y;
 			if (currentPage_ == 1)
 			{
 				currentClient = 0;
 			}
-			float num3 = 0.2f;
-			int num4 = (int)((num2 - num3) / num3);
-			if (num4 > records_.Count - currentClient)
+			float rowHeight = 0.2f;
+			int rows = (int)((hleft - rowHeight) / rowHeight);
+			if (rows > records_.Count - currentClient)
 			{
-				num4 = records_.Count - currentClient;
+				rows = records_.Count - currentClient;
 			}
-			Table table2 = table.AddTable(0, 3, num4 + 1);
-			table2.Width = table.Width;
-			table2.Add(0, 0, "#", styleBold);
-			table2.Add(1, 0, "Client's Name", styleBold);
-			table2.Add(2, 0, "Expiration Date", styleBold);
-			table2.Rows[0].Height = num3;
-			for (int i = 0; i < table2.Columns.Count; i++)
+			Table recordTable = table.AddTable(0, 3, rows + 1);
+			recordTable.Width = table.Width;
+			recordTable.Add(0, 0, "#", styleBold);
+			recordTable.Add(1, 0, "Client's Name", styleBold);
+			recordTable.Add(2, 0, "Expiration Date", styleBold);
+			recordTable.Rows[0].Height = rowHeight;
+			for (int i = 0; i < recordTable.Columns.Count; i++)
 			{
-				table2.GetCell(i, 0).outerBorderWidth = 0.01f;
-				table2.Columns[i].AdjustWidthByCell(0, e.Graphics);
+				recordTable.GetCell(i, 0).outerBorderWidth = 0.01f;
+				recordTable.Columns[i].AdjustWidthByCell(0, e.Graphics);
 			}
-			for (int j = 0; j < num4; j++)
+			for (int j = 0; j < rows; j++)
 			{
-				List<string> list = records_[currentClient + j];
-				for (int k = 0; k < list.Count; k++)
+				List<string> record = records_[currentClient + j];
+				for (int k = 0; k < record.Count; k++)
 				{
-					table2.Add(k, j + 1, list[k], style);
-					table2.GetCell(k, j + 1).outerBorderWidth = 0.01f;
-					table2.Columns[k].AdjustWidthByCell(j + 1, e.Graphics);
+					recordTable.Add(k, j + 1, record[k], style);
+					recordTable.GetCell(k, j + 1).outerBorderWidth = 0.01f;
+					recordTable.Columns[k].AdjustWidthByCell(j + 1, e.Graphics);
 				}
-				table2.Rows[j + 1].Height = num3;
+				recordTable.Rows[j + 1].Height = rowHeight;
 			}
 			table.Print(e.Graphics, ref layoutRectangle);
-			if (records_.Count - currentClient > num4)
+			if (records_.Count - currentClient > rows)
 			{
-				currentClient += num4;
+				currentClient += rows;
 				e.HasMorePages = true;
 			}
 		}
