@@ -51,7 +51,7 @@ namespace Reports
 			foreach (ClientOld client in clients_)
 			{
 				DTime immunizationDate = client.getDate("immdate");
-				if (immunizationDate != null && immunizationDate.Date >= DateTime.Now.Date.AddDays(14.0))
+				if (immunizationDate != null && immunizationDate.Date >= DateTime.Now.Date.AddDays(14))
 				{
 					continue;
 				}
