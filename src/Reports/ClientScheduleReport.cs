@@ -44,7 +44,7 @@ namespace Reports
 
             Style s = new Style();
             s = s.Center;
-            int[] totalHoursToClient = new int[8];
+            int[] totalVisits = new int[8];
 
             foreach (ClientOld c in clients_)
             {
@@ -69,7 +69,7 @@ namespace Reports
                     {
                         visits[j] = stat_[c.Id][j].ToString();
 
-                        totalHoursToClient[j] += stat_[c.Id][j];
+                        totalVisits[j] += stat_[c.Id][j];
                     }
 
                     var k = (j+1) % 7;
@@ -102,14 +102,14 @@ namespace Reports
 
             if (page == null) return;
 
-            var li = page.Table.Rows.Count;
-            page.Table.Add(0, li, "Average", s.Resize(2.0f).Bold, 2);
+            var averageRow = page.Table.Rows.Count;
+            page.Table.Add(0, averageRow, "Average", s.Resize(2.0f).Bold, 2);
             for(int j = 0; j < 7; ++j)
             {                
-                page.Table.Add(2+j, li, Math.Round((totalHoursToClient[j] * 1.0) / Math.Max(1, totalWeeks[j])).ToString(), s.Center.Bold);
+                page.Table.Add(2+j, averageRow, Math.Round((totalVisits[j] * 1.0) / Math.Max(1, totalWeeks[j])).ToString(), s.Center.Bold);
             }
 
-            page.Table.SetBorder(li, RectangleStyle.Border.Bottom, 0.03f);
+            page.Table.SetBorder(averageRow, RectangleStyle.Border.Bottom, 0.03f);
 
         }
     }
