@@ -82,7 +82,7 @@ namespace Reports
                 }
 
                 page.Table.Append(c.FullName,
-                                                        DTime.ToMMddyyyy(c.@get("DBirth") as DTime, "/"),
+                                                        DTime.ToMMddyyyy(c.get("DBirth") as DTime, "/"),
                                                         visits[0],
                                                         s,
                                                         visits[1],
