@@ -16,7 +16,7 @@ namespace Reports
     public class AttendanceReport : PrintService.Common.Document
     {
         int month_, year_;
-        System.DateTime dt1, dt2;
+        System.DateTime firstDay, lastDay;
         Group group_;
         bool afterschool;
         int currentClient = 0;
@@ -44,8 +44,8 @@ namespace Reports
             year_ = year;
             group_ = g;
             visits_ = visits;
-            dt1 = new System.DateTime(year, month, 1);
-            dt2 = dt1.AddMonths(1).AddDays(-1);
+            firstDay = new System.DateTime(year, month, 1);
+            lastDay = firstDay.AddMonths(1).AddDays(-1);
 
             clients_ = clients;
         }
@@ -84,14 +84,14 @@ namespace Reports
             style_.FontSize = 8;
 
             int n = 30;
-            var linked_list_of_clients = clients_.OrderBy(l => l.LastName).ThenBy(x => x.FirstName).ToList();
+            var sorted_clients = clients_.OrderBy(l => l.LastName).ThenBy(x => x.FirstName).ToList();
             var client_arrays = new List<Client[]>();
 
-            while (linked_list_of_clients.Any())
+            while (sorted_clients.Any())
             {
-                var block = linked_list_of_clients.Take(n).ToArray();
+                var block = sorted_clients.Take(n).ToArray();
                 client_arrays.Add(block);
-                linked_list_of_clients.RemoveRange(0, block.Length);
+                sorted_clients.RemoveRange(0, block.Length);
             }
 
             Table p = null;
@@ -106,7 +106,7 @@ namespace Reports
 
                 p = page.Table.AppendTable();
                 p.Append(" ", " ", "Page " + page_count.ToString(), st1.Right);
-                p.Append("Maple Grove Kids Center ", title, "ATTENDANCE", title, dt1.ToString("Y", System.Globalization.CultureInfo.CreateSpecificCulture("en-US")), title.Right);
+                p.Append("Maple Grove Kids Center ", title, "ATTENDANCE", title, firstDay.ToString("Y", System.Globalization.CultureInfo.CreateSpecificCulture("en-US")), title.Right);
                 p.Append("\n");
 
                 // zaglavlje datuma
@@ -115,7 +115,7 @@ namespace Reports
                 int col = 3;
                 p.Add(1, row, "Child's name", title);
                 p.GetItem(1, row).ColSpan = 2;
-                for (var dt = dt1; dt <= dt2; dt = dt.AddDays(1))
+                for (var dt = firstDay; dt <= lastDay; dt = dt.AddDays(1))
                     p.Add(col++, row, (col - 3).ToString(), st1.Center);
                 p.Add(col, row, "Total", title);
 
@@ -128,14 +128,14 @@ namespace Reports
 
                     p.Add(0, row, client_count.ToString(), style.Center, c.LastName, style.Left, c.FirstName, style.Left);
 
-                    for (var dt = dt1; dt <= dt2; dt = dt.AddDays(1))
+                    for (var dt = firstDay; dt <= lastDay; dt = dt.AddDays(1))
                     {
                         if (!daycounts.ContainsKey(dt.Day))
                             daycounts[dt.Day] = 0;
-                        var clientForeachVisit = visits_.Get(c.Id, dt);
-                        if (afterschool && clientForeachVisit != null && !clientForeachVisit.Afterschool)
+                        var visit = visits_.Get(c.Id, dt);
+                        if (afterschool && visit != null && !visit.Afterschool)
                         {
-                            clientForeachVisit = null;
+                            visit = null;
                         }
 
                         var onHold = ClientHoldFacade.Instance.OnHold(conn, c.Id, dt);
@@ -145,7 +145,7 @@ namespace Reports
                         string cell_value = " ";
 
                         if (inGroup)
-                            if (clientForeachVisit != null)
+                            if (visit != null)
                             {
                                 count++;
                                 daycounts[dt.Day]++;
