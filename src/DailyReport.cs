@@ -13,13 +13,13 @@ public class DailyReport : Document
 
     Sql.BaseObject<WeeklyPayment>.List_t pays_ = new Sql.BaseObject<WeeklyPayment>.List_t();
 
-    DateTime dt, to;
+    DateTime from, to;
 
     public DailyReport(DateTime date, IDbConnection conn)
     {
-        dt = date.AddDays(1 - date.Day);
-        to = dt.AddMonths(1).AddDays(-1);
-        WeeklyPayment.LoadList(conn, dt, to, pays_);
+        from = date.AddDays(1 - date.Day);
+        to = from.AddMonths(1).AddDays(-1);
+        WeeklyPayment.LoadList(conn, from, to, pays_);
     }
 
     public override void Create()
@@ -54,16 +54,16 @@ public class DailyReport : Document
 
         Table table = page.Table.AppendTable();
         table.Append("Date", "Check", "Direct Deposit", "Cash", "Card", "DORVOLIA Credit", "CAPS");
-        for (DateTime dat = dt; dat <= to; dat = dat.AddDays(1))
+        for (DateTime day = from; day <= to; day = day.AddDays(1))
         {
-            float check = totals.ContainsKey(dat) ? totals[dat][0] : 0;
-            float direct = totals.ContainsKey(dat) ? totals[dat][1] : 0;
-            float cash = totals.ContainsKey(dat) ? totals[dat][2] : 0;
-            float card = totals.ContainsKey(dat) ? totals[dat][3] : 0;
-            float credit = totals.ContainsKey(dat) ? totals[dat][4] : 0;
-            float caps = totals.ContainsKey(dat) ? totals[dat][5] : 0;
+            float check = totals.ContainsKey(day) ? totals[day][0] : 0;
+            float direct = totals.ContainsKey(day) ? totals[day][1] : 0;
+            float cash = totals.ContainsKey(day) ? totals[day][2] : 0;
+            float card = totals.ContainsKey(day) ? totals[day][3] : 0;
+            float credit = totals.ContainsKey(day) ? totals[day][4] : 0;
+            float caps = totals.ContainsKey(day) ? totals[day][5] : 0;
 
-            table.Append(DTime.ToMMddyyyy(dat, "/"), check > 0 ? "$" + check.ToString() : "",
+            table.Append(DTime.ToMMddyyyy(day, "/"), check > 0 ? "$" + check.ToString() : "",
                                                      direct > 0 ? "$" + direct.ToString() : "",
                                                      cash > 0 ? "$" + cash.ToString() : "",
                                                      card > 0 ? "$" + card.ToString() : "",
