@@ -135,35 +135,35 @@ namespace Reports
             var rows = ((int)(page.Height / rowHeight)) - 2;
 
             t.AddObjectRow(0, t.Rows.Count, new object[] { "PHONES", "fontFamily:Arial;fontSize:14;fontStyle:bold", (group_ == null ? "All Groups" : group_.Name), "fontFamily:Arial;fontSize:14;fontStyle:bold;align:center" }, e.Graphics);
-            RepTable.Table table2 = t.AddTable(0, 9, 1);
-            table2.Width = t.Width;
+            RepTable.Table phoneTable = t.AddTable(0, 9, 1);
+            phoneTable.Width = t.Width;
 
-            table2.Add(0, 0, "Child's Name", styleBold);
-            table2.Add(1, 0, "Name", styleBold);
-            table2.Add(2, 0, "Phone", styleBold);
-            table2.Add(3, 0, "Name", styleBold);
-            table2.Add(4, 0, "Phone", styleBold);
+            phoneTable.Add(0, 0, "Child's Name", styleBold);
+            phoneTable.Add(1, 0, "Name", styleBold);
+            phoneTable.Add(2, 0, "Phone", styleBold);
+            phoneTable.Add(3, 0, "Name", styleBold);
+            phoneTable.Add(4, 0, "Phone", styleBold);
 
             for (rows = currentClient + rows < records_.Count ? currentClient + rows : records_.Count;
                     currentClient < rows;
                     currentClient++)
             {
                 List<string> list = records_[currentClient];
-                int j = table2.Rows.Count;
+                int j = phoneTable.Rows.Count;
 
-                table2.Add(0, j, list[0], styleBold);
+                phoneTable.Add(0, j, list[0], styleBold);
                 for (int k = 1; k < list.Count; k++)
                 {
-                    table2.Add(k, j, list[k], style);
+                    phoneTable.Add(k, j, list[k], style);
                 }
             }
-            for (int i = 0; i < table2.Rows.Count; ++i)
+            for (int i = 0; i < phoneTable.Rows.Count; ++i)
             {
-                table2.Rows[i].Height = rowHeight;
-                for (int j = 0; j < table2.Columns.Count; ++j)
+                phoneTable.Rows[i].Height = rowHeight;
+                for (int j = 0; j < phoneTable.Columns.Count; ++j)
                 {
-                    table2.Columns[j].AdjustWidthByCell(i, e.Graphics);
-                    var c = table2.GetCell(j, i);
+                    phoneTable.Columns[j].AdjustWidthByCell(i, e.Graphics);
+                    var c = phoneTable.GetCell(j, i);
                     if (c != null)
                     {
                         c.outerBorderWidth = 0.01f;

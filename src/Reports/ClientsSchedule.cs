@@ -69,38 +69,38 @@ namespace Reports
             if (rows > clients_.Count - currentClient) rows = clients_.Count - currentClient;
 
 
-            RepTable.Table table2 = t.AddTable(0, 12, rows);
-            table2.Width = t.Width;
-            table2.Add(0, 0, "Client's Name", styleBold);
-            table2.Add(1, 0, "Program/\nLevel", styleBold);
-            table2.Add(2, 0, "Schedule\nstart at", styleBold);
-            table2.Add(3, 0, "Days/\nweek", styleBold);
-            table2.Add(4, 0, "Sun", styleBold);
-            table2.Add(5, 0, "Mon", styleBold);
-            table2.Add(6, 0, "Tue", styleBold);
-            table2.Add(7, 0, "Wed", styleBold);
-            table2.Add(8, 0, "Thu", styleBold);
-            table2.Add(9, 0, "Fri", styleBold);
-            table2.Add(10, 0, "Sat", styleBold);
-            table2.Add(11, 0, " ", styleBold);
-            table2.Rows[0].Height = rowHeight * 2;
+            RepTable.Table scheduleTable = t.AddTable(0, 12, rows);
+            scheduleTable.Width = t.Width;
+            scheduleTable.Add(0, 0, "Client's Name", styleBold);
+            scheduleTable.Add(1, 0, "Program/\nLevel", styleBold);
+            scheduleTable.Add(2, 0, "Schedule\nstart at", styleBold);
+            scheduleTable.Add(3, 0, "Days/\nweek", styleBold);
+            scheduleTable.Add(4, 0, "Sun", styleBold);
+            scheduleTable.Add(5, 0, "Mon", styleBold);
+            scheduleTable.Add(6, 0, "Tue", styleBold);
+            scheduleTable.Add(7, 0, "Wed", styleBold);
+            scheduleTable.Add(8, 0, "Thu", styleBold);
+            scheduleTable.Add(9, 0, "Fri", styleBold);
+            scheduleTable.Add(10, 0, "Sat", styleBold);
+            scheduleTable.Add(11, 0, " ", styleBold);
+            scheduleTable.Rows[0].Height = rowHeight * 2;
 
-            for (int i = 0; i < table2.Columns.Count; ++i)
+            for (int i = 0; i < scheduleTable.Columns.Count; ++i)
             {
-                table2.GetCell(i, 0).outerBorderWidth = 0.01f;
-                table2.Columns[i].AdjustWidthByCell(0, e.Graphics);
+                scheduleTable.GetCell(i, 0).outerBorderWidth = 0.01f;
+                scheduleTable.Columns[i].AdjustWidthByCell(0, e.Graphics);
             }
 
             for (int i = 0; i < rows; i++)
             {
                 ClientOld client = clients_[currentClient + i];
 
-                table2.Add(0, i + 1, client.FullName, style + ";align:center");
-                table2.Add(1, i + 1, " ", style + ";align:center");
-                table2.Add(2, i + 1, " ", style + ";align:center");
+                scheduleTable.Add(0, i + 1, client.FullName, style + ";align:center");
+                scheduleTable.Add(1, i + 1, " ", style + ";align:center");
+                scheduleTable.Add(2, i + 1, " ", style + ";align:center");
 
-                string t2 = "";
-                table2.Add(3, i + 1, t2, style + ";align:center");
+                string daysPerWeek = "";
+                scheduleTable.Add(3, i + 1, daysPerWeek, style + ";align:center");
                 for (int j = 0; j <= 6; ++j)
                 {
                     var FV = " ";
@@ -115,27 +115,27 @@ namespace Reports
                     else if (j == 0 || j == 6)
                         fmt += ";cellBackColor:pink";
 
-                    table2.Add(4 + j, i + 1, FV, fmt);
+                    scheduleTable.Add(4 + j, i + 1, FV, fmt);
                 }
 
                 string note = "";
 
-                table2.Add(11, i + 1, note, styleBold);
+                scheduleTable.Add(11, i + 1, note, styleBold);
 
-                table2.Rows[i + 1].Height = rowHeight;
+                scheduleTable.Rows[i + 1].Height = rowHeight;
 
-                for (int j = 0; j < table2.Columns.Count; ++j)
+                for (int j = 0; j < scheduleTable.Columns.Count; ++j)
                 {
-                    table2.GetCell(j, i + 1).outerBorderWidth = 0.01f;
-                    table2.Columns[j].AdjustWidthByCell(i + 1, e.Graphics);
+                    scheduleTable.GetCell(j, i + 1).outerBorderWidth = 0.01f;
+                    scheduleTable.Columns[j].AdjustWidthByCell(i + 1, e.Graphics);
                 }
 
             }
 
 
-            table2.Add(0, table2.Rows.Count, "'H' - PSS, '1' - 9am-2pm, '2' - 10am-3pm, '3' - 12pm-5pm\n'S' - Sunday Service, 'L'-Last Sunday Service, 'B' - Birthday Party Service", style);
-            table2.GetCell(0, table2.Rows.Count - 1).ColSpan = table2.Columns.Count;
-            table2.Rows[table2.Rows.Count - 1].Height = 2 * rowHeight;
+            scheduleTable.Add(0, scheduleTable.Rows.Count, "'H' - PSS, '1' - 9am-2pm, '2' - 10am-3pm, '3' - 12pm-5pm\n'S' - Sunday Service, 'L'-Last Sunday Service, 'B' - Birthday Party Service", style);
+            scheduleTable.GetCell(0, scheduleTable.Rows.Count - 1).ColSpan = scheduleTable.Columns.Count;
+            scheduleTable.Rows[scheduleTable.Rows.Count - 1].Height = 2 * rowHeight;
 
             t.Print(e.Graphics, ref rect);
 
