@@ -83,13 +83,13 @@ namespace Reports
 
             style_.FontSize = 8;
 
-            int n = 30;
+            int clients_per_page = 30;
             var sorted_clients = clients_.OrderBy(l => l.LastName).ThenBy(x => x.FirstName).ToList();
             var client_arrays = new List<Client[]>();
 
             while (sorted_clients.Any())
             {
-                var block = sorted_clients.Take(n).ToArray();
+                var block = sorted_clients.Take(clients_per_page).ToArray();
                 client_arrays.Add(block);
                 sorted_clients.RemoveRange(0, block.Length);
             }
