@@ -254,12 +254,12 @@ public class PrintReport : IReportWithFilter
 
                 image.RotateFlip(RotateFlipType.Rotate180FlipNone);
 
-                RectangleF source = new RectangleF(0, 0,
+                RectangleF destination = new RectangleF(0, 0,
                     image.Width / image.HorizontalResolution,
                     image.Height / image.VerticalResolution);
 
-                RectangleF desc = new RectangleF(0, 0, image.Width, image.Height);
-                e.Graphics.DrawImage(image, source, desc, GraphicsUnit.Pixel);
+                RectangleF source = new RectangleF(0, 0, image.Width, image.Height);
+                e.Graphics.DrawImage(image, destination, source, GraphicsUnit.Pixel);
                 e.Graphics.Flush();
                 image.Dispose();
             }
