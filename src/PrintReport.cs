@@ -80,7 +80,7 @@ public class PrintReport : IReportWithFilter
         doc_.PrintPage += new PrintPageEventHandler(doc__PrintPage);
 
         doc_.BeginPrint += new PrintEventHandler(doc__BeginPrint);
-        doc_.EndPrint += new PrintEventHandler(doc__EndPrint1);
+        doc_.EndPrint += new PrintEventHandler(doc__EndPrint);
         doc_.QueryPageSettings += (s, e) => { if (e.PageSettings.Landscape) { PaperSize p = e.PageSettings.PaperSize; e.PageSettings.PaperSize = new PaperSize(p.PaperName, p.Height, p.Width); e.PageSettings.Landscape = false; } }; // mono puts landscape pages on portrait paper: turn the paper instead
         dialog_.PrinterSettings.PrintToFile = false;
 
@@ -113,7 +113,7 @@ public class PrintReport : IReportWithFilter
 
     }
 
-    private void doc__EndPrint1(object sender, PrintEventArgs e)
+    private void doc__EndPrint(object sender, PrintEventArgs e)
     {
         // Print Record Save
         if (!doc_.PrintController.IsPreview)
