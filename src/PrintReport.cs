@@ -413,11 +413,11 @@ public class PrintReport : IReportWithFilter
     public void PlainHeader(RepTable.Table main, string st1, string st2)
     {
         string address = Company.Address;
-        string fc = String.Format("{0}, {1} {2}", Company.City, Company.State, Company.Zip);
+        string cityLine = String.Format("{0}, {1} {2}", Company.City, Company.State, Company.Zip);
         string ph = String.Format("Phone: {0}", Company.Phone);
         string fax = String.Format("Fax: {0}", Company.Fax);
         main.Add(0, Company.Name.ToUpper(), st1 + ";align:center");
-        main.Add(0, address + " " + fc, st2 + ";align:center");
+        main.Add(0, address + " " + cityLine, st2 + ";align:center");
         main.Add(0, ph + " " + fax, st2 + ";align:center");
     }
 
@@ -435,10 +435,10 @@ public class PrintReport : IReportWithFilter
     {
         SizeF sz = new SizeF();//for measure
         string address = Company.Address;
-        string fc = String.Format("{0}, {1} {2}", Company.City, Company.State, Company.Zip);
+        string cityLine = String.Format("{0}, {1} {2}", Company.City, Company.State, Company.Zip);
         string ph = String.Format("Phone: {0}", Company.Phone);
         string fax = String.Format("Fax: {0}", Company.Fax);
-        string[] all = new string[] { address, fc, ph, fax };
+        string[] all = new string[] { address, cityLine, ph, fax };
         float right_width = 0;
         for (int i = 0; i < 4; ++i)
         {
