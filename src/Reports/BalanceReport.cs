@@ -128,7 +128,7 @@ namespace Reports
                         CashCheck = string.Join("\r\n", checks.ToArray()),
                         Balance = balance,
                     });
-                    List<string> item2 = new List<string> {
+                    List<string> row = new List<string> {
                         $"{++n}. {all.Key.FullName}",
                         string.Join("\r\n", plans.ToArray()),
                         inv.Visits.Count > 0 ? inv.Visits.Count.ToString() : "",
@@ -137,7 +137,7 @@ namespace Reports
                         string.Join("\r\n", checks.ToArray()),
                         balance.ToString()
                     };
-                    items.Add(item2);
+                    items.Add(row);
 
                     paid += inv.PaidClient;
                     due += inv.DueClient;
@@ -380,15 +380,15 @@ namespace Reports
                 {
                     plans.Add(inv.WeekPlan.FullText);
                 }
-                List<string> item2 = new List<string>();
-                item2.Add(DTime.IntervalText(new DTime(inv.Date), new DTime(inv.DateTo)));
-                item2.Add(string.Join("\r\n", plans.ToArray()));
-                item2.Add(inv.Visits.Count > 0 ? inv.Visits.Count.ToString() : "");
-                item2.Add("$" + inv.DueClient);
-                item2.Add("$" + inv.PaidClient);
-                item2.Add(string.Join("\r\n", checks.ToArray()));
-                item2.Add(total.ToString());
-                items.Add(item2);
+                List<string> row = new List<string>();
+                row.Add(DTime.IntervalText(new DTime(inv.Date), new DTime(inv.DateTo)));
+                row.Add(string.Join("\r\n", plans.ToArray()));
+                row.Add(inv.Visits.Count > 0 ? inv.Visits.Count.ToString() : "");
+                row.Add("$" + inv.DueClient);
+                row.Add("$" + inv.PaidClient);
+                row.Add(string.Join("\r\n", checks.ToArray()));
+                row.Add(total.ToString());
+                items.Add(row);
                 paid += inv.PaidClient;
             }
             List<string> totalitem = new List<string>();
@@ -437,16 +437,16 @@ namespace Reports
                 idx += onpage;
             }
 
-            Page page2 = AddPage();
-            Img img = new Img(ChildCare.Properties.Resources.logo);
-            img.WidthPolicy = Item.SizePolicy.FILLPARENT;
-            Table table = page2.Table.AppendTable();
-            table.Add(0, 0, img);
-            string Address2,
+            Page letterPage = AddPage();
+            Img logo = new Img(ChildCare.Properties.Resources.logo);
+            logo.WidthPolicy = Item.SizePolicy.FILLPARENT;
+            Table table = letterPage.Table.AppendTable();
+            table.Add(0, 0, logo);
+            string Address,
                 CityLn,
                 PhoneLabel,
                 FaxLabel;
-            Address2 = Company.Address;
+            Address = Company.Address;
             CityLn = string.Format("{0}, {1} {2}",
                 Company.City, Company.State, Company.Zip);
             PhoneLabel = string.Format("Phone: {0}",
@@ -457,7 +457,7 @@ namespace Reports
             string txt = Utils.text.MoneyToText(paid);
             string amounttxt = string.IsNullOrEmpty(txt) ? "" : txt.First().ToString().ToUpper() + txt.Substring(1).ToLower();
             table.Add(1, 0, "\n\n\n" + Company.Name.ToUpper() + "\n"
-                + Address2 + " " + CityLn + "\n"
+                + Address + " " + CityLn + "\n"
                 + PhoneLabel + " " + FaxLabel, styleMiddle);
 
             (new List<string>
@@ -475,16 +475,16 @@ namespace Reports
             table.Append("\n\nSunny Meadow School  Tax ID is 00-0000000.", styleBigBold);
             table.Append("\nFor any additional information call at 000-000-0000.\n\n", styleBig);
 
-            Table sgn = page2.Table.AppendTable();
+            Table sgn = letterPage.Table.AppendTable();
             sgn.Add(0, 0, "Sincerely,\nJane Sample\nChild Day Care Director\n" + DateTime.Today.Date.ToString("MM/dd/yyyy"), styleBig);
 
-            Img img2 = new Img(ChildCare.Properties.Resources.DirectorSign);
-            img2.WidthPolicy = Item.SizePolicy.FIXED;
-            img2.HeightPolicy = Item.SizePolicy.FIXED;
+            Img directorSign = new Img(ChildCare.Properties.Resources.DirectorSign);
+            directorSign.WidthPolicy = Item.SizePolicy.FIXED;
+            directorSign.HeightPolicy = Item.SizePolicy.FIXED;
 
             sgn.SetRowHeight(1, Table.Row.SizePolicy.FIXED, 0);
             sgn.SetColumnWidth(4, Table.Column.SizePolicy.FIXED, 0);
-            sgn.Add(1, 0, img2);
+            sgn.Add(1, 0, directorSign);
         }
     }
 }
