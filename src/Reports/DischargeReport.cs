@@ -68,7 +68,7 @@ namespace Reports
             float h = 0.24f;
             int rows = (int)((height - h) / h);
 
-            if (rows > clients_.Count - currentClient) rows = (int)(clients_.Count - currentClient);
+            if (rows > clients_.Count - currentClient) rows = clients_.Count - currentClient;
             RepTable.Table table = t.AddTable(0,16, rows);
             table.Width = t.Width;
 
@@ -91,9 +91,9 @@ namespace Reports
 
             for(int i = 0; i < rows; i++)
             {
-                DBObject c = (DBObject)clients_[(int)(currentClient + i)];
+                DBObject c = clients_[currentClient + i];
 
-                table.Add(0, i+1, ((int)(currentClient + i + 1)).ToString(), styleData + ";align:center");
+                table.Add(0, i+1, (currentClient + i + 1).ToString(), styleData + ";align:center");
                 table.Add(2, i+1, c.getString("lastname"), styleData + ";align:center");
                 table.Add(5, i+1, c.getString("firstname"), styleData + ";align:center");
                 table.Add(8, i+1, c.getString("medicaid"), styleData + ";align:center");
