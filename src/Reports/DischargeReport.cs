@@ -205,12 +205,12 @@ namespace Reports
                 if (dt < from_ || dt>to_) continue;
 
                 float due = 0;
-                float ph = 0;
-                float pc = 0;
-                float pca = 0;
-                float plm = 0;
-                float pld = 0;
-                int vs = 0;
+                float plan = 0;
+                float check = 0;
+                float card = 0;
+                float credit = 0;
+                float cash = 0;
+                int visitCount = 0;
                 float paidClient = 0;
 
                 foreach (WeeklyInvoice.ClientPayInfo c in list_)
@@ -227,19 +227,19 @@ namespace Reports
                             {
                                 if (p.Cheque.Length > 0)
                                 {
-                                    pc += p.Amount;
+                                    check += p.Amount;
                                 }
                                 else if (p.Card)
                                 {
-                                    pca += p.Amount;
+                                    card += p.Amount;
                                 }
                                 else if (p.Credit)
                                 {
-                                    plm += p.Amount;
+                                    credit += p.Amount;
                                 }
                                 else
                                 {
-                                    pld += p.Amount;
+                                    cash += p.Amount;
                                 }
                             }
                         }
@@ -248,45 +248,45 @@ namespace Reports
                     debt += inv.BalanceClient;
                     if(inv.RegistrationPlan != null)
                     {
-                        ph += inv.RegistrationPlan.Amount;
+                        plan += inv.RegistrationPlan.Amount;
                     }
                     if (inv.WeekPlan != null)
                     {
-                        ph += inv.WeekPlan.Amount;
+                        plan += inv.WeekPlan.Amount;
                     }
-                    vs += inv.Visits.Count;
+                    visitCount += inv.Visits.Count;
                     due += inv.DueClient;
                     paidClient += inv.PaidClient;
                 }
 
-                totalPlan += ph;
+                totalPlan += plan;
                 totalDue += due;
-                totalCheck += pc;
-                totalCard += pca;
-                totalCash += pld;
+                totalCheck += check;
+                totalCard += card;
+                totalCash += cash;
 
-                visits += vs;
+                visits += visitCount;
                 pays += paidClient;
 
                 List<string> row = new List<string>();
 
                 row.Add(DTime.ToMMddyyyy(dt, "/"));
-                row.Add(ph.ToString());
-                row.Add(vs.ToString());
+                row.Add(plan.ToString());
+                row.Add(visitCount.ToString());
                 row.Add("$" + due.ToString());
                 row.Add("$" + paidClient.ToString());
-                row.Add(pc.ToString());
-                row.Add(pca.ToString());
-                row.Add(pld.ToString());
+                row.Add(check.ToString());
+                row.Add(card.ToString());
+                row.Add(cash.ToString());
                 row.Add(debt.ToString());
 
                 list.Add(row);
             }
 
-            List<string> lr = new List<string>();
+            List<string> totalRow = new List<string>();
 
-            lr.AddRange(new string[] { "Total", totalPlan.ToString(), visits.ToString(), totalDue.ToString(), pays.ToString(), totalCheck.ToString(), totalCard.ToString(), totalCash.ToString(), debt.ToString() });
-            list.Add(lr);
+            totalRow.AddRange(new string[] { "Total", totalPlan.ToString(), visits.ToString(), totalDue.ToString(), pays.ToString(), totalCheck.ToString(), totalCard.ToString(), totalCash.ToString(), debt.ToString() });
+            list.Add(totalRow);
 
             int pagedata = 50;
             int pages = list.Count/pagedata;
@@ -310,12 +310,12 @@ namespace Reports
 
                     for(int j = i;j < i + pagedata && j < list.Count;j++)
                     {
-                        List<string> ll = list[j];
+                        List<string> cells = list[j];
                         int row = table.Rows.Count;
 
-                        for(int k = 0; k < ll.Count; k++)
+                        for(int k = 0; k < cells.Count; k++)
                         {
-                            table.Add(k, row, ll[k], style);
+                            table.Add(k, row, cells[k], style);
                         }
                     }
 
