@@ -168,9 +168,9 @@ namespace Reports
 				rr.Add(dd + 2, 0, d.Day.ToString(), sty);
 			}
 
-			int ll = rr.Columns.Count;
-			rr.Add(ll, 0, "Total", styleBold);
-			rr.Columns[ll].AdjustWidthByCell(0, e.Graphics);
+			int totalColumn = rr.Columns.Count;
+			rr.Add(totalColumn, 0, "Total", styleBold);
+			rr.Columns[totalColumn].AdjustWidthByCell(0, e.Graphics);
 
             rr.Rows[0].Height = rowHeight;
 			hy += rowHeight;
@@ -189,22 +189,22 @@ namespace Reports
                 rr.Columns[2].AdjustWidthByCell(rr_row, e.Graphics);
                 rr.Rows[rr_row].Height = rowHeight;
 
-				double amount = 0;
-				double amountc = 0;
+				double amountPaid = 0;
+				double amountDue = 0;
 				for (int xx = 0; xx < weeks_; xx++)
 				{
 					DateTime from = dt_.AddDays(7 * xx);
-					WeeklyInvoice wi_ = invoices_.ContainsKey(c.Id) && invoices_[c.Id].ContainsKey(from) ? invoices_[c.Id][from]: null;
+					WeeklyInvoice invoice = invoices_.ContainsKey(c.Id) && invoices_[c.Id].ContainsKey(from) ? invoices_[c.Id][from]: null;
 					string v=" ";
 					string sty = "align:left";
-					if (wi_ != null)
+					if (invoice != null)
 					{
-						v = "due: "+(wi_.DueClient+wi_.DuePayer);
-						amount += wi_.PaidClient + wi_.PaidPayer; amountc += wi_.DueClient + wi_.DuePayer;
-                        v += ", paid: "+(wi_.PaidClient+wi_.PaidPayer);
-                        if(wi_.BalancePayer+wi_.BalanceClient>0) sty += ";cellBackColor:lightgreen";
-						else if(wi_.BalancePayer+wi_.BalanceClient<0) sty += ";cellBackColor:yellow";
-						else if(!(wi_.DuePayer+wi_.DueClient > 0))
+						v = "due: "+(invoice.DueClient+invoice.DuePayer);
+						amountPaid += invoice.PaidClient + invoice.PaidPayer; amountDue += invoice.DueClient + invoice.DuePayer;
+                        v += ", paid: "+(invoice.PaidClient+invoice.PaidPayer);
+                        if(invoice.BalancePayer+invoice.BalanceClient>0) sty += ";cellBackColor:lightgreen";
+						else if(invoice.BalancePayer+invoice.BalanceClient<0) sty += ";cellBackColor:yellow";
+						else if(!(invoice.DuePayer+invoice.DueClient > 0))
 						{
 							sty += ";cellBackColor:lightgray";
 						}
@@ -218,20 +218,20 @@ namespace Reports
 					rr.GetCell(3+xx*7, rr_row).ColSpan = 7;
 				}
 
-				rr.Add(ll, rr_row, (amount==amountc) ? amountc.ToString():String.Format("{0}/{1}", amount, amountc), styleBold);
-				rr.Columns[ll].AdjustWidthByCell(rr_row, e.Graphics);
+				rr.Add(totalColumn, rr_row, (amountPaid==amountDue) ? amountDue.ToString():String.Format("{0}/{1}", amountPaid, amountDue), styleBold);
+				rr.Columns[totalColumn].AdjustWidthByCell(rr_row, e.Graphics);
 
 				currentClient++;
 				hy += rowHeight;
-				totalNeed += amountc;
-				totalPaid += amount;
+				totalNeed += amountDue;
+				totalPaid += amountPaid;
 			}
 			if (currentClient >= clients_.Count)
 			{
 				int p = rr.Rows.Count;
 				rr.Add(2, p, "Total", styleBold);
-				rr.Add(ll, p, (totalPaid==totalNeed) ? totalNeed.ToString():String.Format("{0}/{1}", totalPaid, totalNeed), styleBold);
-				rr.Columns[ll].AdjustWidthByCell(p, e.Graphics);
+				rr.Add(totalColumn, p, (totalPaid==totalNeed) ? totalNeed.ToString():String.Format("{0}/{1}", totalPaid, totalNeed), styleBold);
+				rr.Columns[totalColumn].AdjustWidthByCell(p, e.Graphics);
 			}
 
 			t.Print(e.Graphics, ref unprinted);
