@@ -65,17 +65,17 @@ namespace Reports
 				records_.Clear();
 				
 				// find school year begin date
-				DateTime scYearF = dt_.Date;
-				while(scYearF.Month != 8)
+				DateTime schoolYearBegin = dt_.Date;
+				while(schoolYearBegin.Month != 8)
 				{
-					scYearF = scYearF.AddMonths(-1);
+					schoolYearBegin = schoolYearBegin.AddMonths(-1);
 				}
 
 				// find roster date
 				DateTime rosterDate = dt_.AddMonths(1).AddDays(-1);
 				foreach(ClientOld client in clients_)
 				{
-					OperationOld.Type bd = client.Eligibility(rosterDate);
+					OperationOld.Type eligibility = client.Eligibility(rosterDate);
 
 					bool isFirst = true;
 
@@ -101,7 +101,7 @@ namespace Reports
 						DTime datef = null;
 						DTime datet = null;
 						// check intersection with month
-						if (dat[0].Date <= scYearF && (dat[1]==null || dat[1].Date >= scYearF))
+						if (dat[0].Date <= schoolYearBegin && (dat[1]==null || dat[1].Date >= schoolYearBegin))
 						{
 							datef = dat[0];
 							datet = dat[1];
@@ -121,9 +121,9 @@ namespace Reports
 							row.Add(" ");
 							row.Add(DTime.ToMMddyyyy(datef, "/"));
 							row.Add(DTime.ToMMddyyyy(datet, "/"));
-							row.Add(bd == OperationOld.Type.EligibilityF ? "V":" ");
-							row.Add(bd == OperationOld.Type.EligibilityR ? "V":" ");
-							row.Add(bd == OperationOld.Type.EligibilityP ? "V":" ");
+							row.Add(eligibility == OperationOld.Type.EligibilityF ? "V":" ");
+							row.Add(eligibility == OperationOld.Type.EligibilityR ? "V":" ");
+							row.Add(eligibility == OperationOld.Type.EligibilityP ? "V":" ");
 							records_.Add(row);
 							isFirst = false;
 						}
@@ -302,8 +302,8 @@ namespace Reports
 				rr.Rows[rownum+4].Height = .23f;
 				currentRecord++;
 			}
-			long pageno = records_.Count / maxRecords;
-			if (records_.Count % maxRecords > 0) pageno++;
+			long pageCount = records_.Count / maxRecords;
+			if (records_.Count % maxRecords > 0) pageCount++;
 			r = rr.AddObjectRow(0, rr.Rows.Count, new object[] {"1", styleRef, "For-profit centers must maintain documentation for all children that receive Title XX funds.",
 																"fontFamily:Arial;fontSize:9"}, e.Graphics);
 			r.Columns[0].AdjustWidthByCell(0, e.Graphics);
@@ -318,7 +318,7 @@ namespace Reports
 			r.Rows[0].Height = .16f;
 			r = rr.AddObjectRow(0, rr.Rows.Count,
                                 new object[] { "in the \u201CFree\u201D eligibility category.", styleRef,
-                                               String.Format("Page ___{0}__of__{1}",currentPage_, pageno), a9+";align:right" }, e.Graphics);
+                                               String.Format("Page ___{0}__of__{1}",currentPage_, pageCount), a9+";align:right" }, e.Graphics);
 			r.Rows[0].Height = .16f;
 			rr.AddRowSpace(.1f);
 			r = rr.AddObjectRow(0, rr.Rows.Count,
