@@ -26,8 +26,8 @@ namespace Reports
 				{
 					if( (this.OutSignature == "") || (this.OutSignature == null) )
 						return null;
-					byte[] inSignature = Convert.FromBase64String(this.OutSignature);
-					MemoryStream ms = new MemoryStream(inSignature);
+					byte[] signatureBytes = Convert.FromBase64String(this.OutSignature);
+					MemoryStream ms = new MemoryStream(signatureBytes);
 					Image returnImage;
 					using (Image read = Image.FromStream(ms)) returnImage = new Bitmap(read); // a copy: an image read from a stream needs it open
 					ms.Close();
@@ -130,11 +130,11 @@ namespace Reports
 
 			foreach (var part in toDisplay)
 			{
-				var a = AddPage();
-				t = a.Table.AppendTable();
+				var page = AddPage();
+				t = page.Table.AppendTable();
 				t.Append(new object[] { "Pickup information for " + clientName + " on " + date, sTitle});
 				t.Append(new object[] { "\n" });
-				t = a.Table.AppendTable();
+				t = page.Table.AppendTable();
 				t.Append( new object[] { "Day", cs.Center, "Weekday", cs.Center, "Sign out", cs.Center, "Parent/Guardian", cs.Center, "Relationship", cs.Center } );
                 if (NeedSign)
                 {
@@ -165,13 +165,13 @@ namespace Reports
                         t.Add(5, row, new object[] {img});
                     }
 				}
-            for (int rowCount = 0; rowCount < t.Rows.Count; rowCount++)
+            for (int rowIndex = 0; rowIndex < t.Rows.Count; rowIndex++)
             {
-                for (int cnt1 = 0; cnt1 < t.Columns.Count; cnt1++)
+                for (int columnIndex = 0; columnIndex < t.Columns.Count; columnIndex++)
                 {
-                    t.GetItem(cnt1, rowCount).CellStyle.outerBorderWidth_ = 0.01F;
+                    t.GetItem(columnIndex, rowIndex).CellStyle.outerBorderWidth_ = 0.01F;
                 }
-                t.Rows[rowCount].Height = 0.5F;
+                t.Rows[rowIndex].Height = 0.5F;
 
             }
 			}
@@ -193,8 +193,8 @@ namespace Reports
                 {
                     if ((this.OutSignature == "") || (this.OutSignature == null))
                         return null;
-                    byte[] inSignature = Convert.FromBase64String(this.OutSignature);
-                    MemoryStream ms = new MemoryStream(inSignature);
+                    byte[] signatureBytes = Convert.FromBase64String(this.OutSignature);
+                    MemoryStream ms = new MemoryStream(signatureBytes);
                     Image returnImage;
                     using (Image read = Image.FromStream(ms)) returnImage = new Bitmap(read); // a copy: an image read from a stream needs it open
                     ms.Close();
@@ -324,11 +324,11 @@ namespace Reports
 
             foreach (var part in toDisplay)
             {
-                var a = AddPage();
-                t = a.Table.AppendTable();
+                var page = AddPage();
+                t = page.Table.AppendTable();
                 t.Append(new object[] { "Drop off information for " + clientName + " on " + date, sTitle });
                 t.Append(new object[] { "\n" });
-                t = a.Table.AppendTable();
+                t = page.Table.AppendTable();
                 t.Append(new object[] { "Day", cs.Center, "Weekday", cs.Center, "Sign In", cs.Center, "Parent/Guardian", cs.Center, "Relationship", cs.Center });
                 if (NeedSign)
                 {
@@ -359,13 +359,13 @@ namespace Reports
                         t.Add(5, row, new object[] { img });
                     }
                 }
-            for (int rowCount = 0; rowCount < t.Rows.Count; rowCount++)
+            for (int rowIndex = 0; rowIndex < t.Rows.Count; rowIndex++)
             {
-                for (int cnt1 = 0; cnt1 < t.Columns.Count; cnt1++)
+                for (int columnIndex = 0; columnIndex < t.Columns.Count; columnIndex++)
                 {
-                    t.GetItem(cnt1, rowCount).CellStyle.outerBorderWidth_ = 0.01F;
+                    t.GetItem(columnIndex, rowIndex).CellStyle.outerBorderWidth_ = 0.01F;
                 }
-                t.Rows[rowCount].Height = 0.5F;
+                t.Rows[rowIndex].Height = 0.5F;
 
             }
             }
