@@ -150,13 +150,8 @@ namespace Reports
 				foreach (var l in part)
 				{
 					row++;
-					var day = l.Day;
-					var weekday = l.Weekday;
-					var sout = l.SignOut;
-					var n = l.Name;
-					var r = l.Relationship;
-					t.Add(notT: 0, r: row, items: new object[] { day, money.Center, weekday, money.Center, sout, 
-                        money.Center, n, money.Center, r, money.Center});
+					t.Add(notT: 0, r: row, items: new object[] { l.Day, money.Center, l.Weekday, money.Center, l.SignOut, 
+                        money.Center, l.Name, money.Center, l.Relationship, money.Center});
                     if (NeedSign)
                     {
                         var img = new Img(l.OutImage);
@@ -344,13 +339,8 @@ namespace Reports
                 foreach (var l in part)
                 {
                     row++;
-                    var day = l.Day;
-                    var weekday = l.Weekday;
-                    var sout = l.SignOut;
-                    var n = l.Name;
-                    var r = l.Relationship;
-                    t.Add(notT: 0, r: row, items: new object[] { day, money.Center, weekday, money.Center, sout,
-                        money.Center, n, money.Center, r, money.Center});
+                    t.Add(notT: 0, r: row, items: new object[] { l.Day, money.Center, l.Weekday, money.Center, l.SignOut,
+                        money.Center, l.Name, money.Center, l.Relationship, money.Center});
                     if (NeedSign)
                     {
                         var img = new Img(l.OutImage);
