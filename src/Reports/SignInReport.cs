@@ -116,11 +116,11 @@ namespace Reports
             {
                 foreach (var c in clients)
                 {
-                    var cinsigns = SignFacade.Instance.LoadByClient(conn, dt_, dt_.AddDays(4), c.Id, 0u);
-                    var coutsigns = SignFacade.Instance.LoadByClient(conn, dt_, dt_.AddDays(4), c.Id, 1u);
+                    var outSigns = SignFacade.Instance.LoadByClient(conn, dt_, dt_.AddDays(4), c.Id, 0u);
+                    var inSigns = SignFacade.Instance.LoadByClient(conn, dt_, dt_.AddDays(4), c.Id, 1u);
 
-                    Dictionary<System.DateTime, Sign> signsDict = cinsigns.GroupBy(x => x.DateRec.Date).ToDictionary(x => x.Key, x => x.OrderBy(s => s.DateRec).Last());
-                    Dictionary<System.DateTime, Sign> checkInDict = coutsigns.GroupBy(x => x.DateRec.Date).ToDictionary(x => x.Key, x => x.OrderBy(s => s.DateRec).Last());
+                    Dictionary<System.DateTime, Sign> signsDict = outSigns.GroupBy(x => x.DateRec.Date).ToDictionary(x => x.Key, x => x.OrderBy(s => s.DateRec).Last());
+                    Dictionary<System.DateTime, Sign> checkInDict = inSigns.GroupBy(x => x.DateRec.Date).ToDictionary(x => x.Key, x => x.OrderBy(s => s.DateRec).Last());
 
                     signs[c.Id] = signsDict;
                     checkIn[c.Id] = checkInDict;
