@@ -189,7 +189,7 @@ namespace Reports
             {
                 var block = lines.Take(n).ToArray();
                 liness.Add(block);
-                lines.RemoveRange(0, (int)block.Length);
+                lines.RemoveRange(0, block.Length);
             }
 
             PrintService.Common.Table p = null;
