@@ -159,8 +159,8 @@ namespace Reports
             Style title = s.Bold.Center.VCenter;
             Style style = s.Right.VCenter;
 
-            Style style_ = s.Center.VCenter;
-            style_.FontSize = 8;
+            Style smallStyle = s.Center.VCenter;
+            smallStyle.FontSize = 8;
 
             List<Line> lines = new List<Line>();
 
@@ -183,17 +183,17 @@ namespace Reports
             }
 
             int n = 12;
-            var liness = new List<Line[]>();
+            var blocks = new List<Line[]>();
 
             while (lines.Any())
             {
                 var block = lines.Take(n).ToArray();
-                liness.Add(block);
+                blocks.Add(block);
                 lines.RemoveRange(0, block.Length);
             }
 
             PrintService.Common.Table p = null;
-            foreach (var block in liness)
+            foreach (var block in blocks)
             {
                 var page = AddPage();
 
@@ -216,9 +216,9 @@ namespace Reports
                 {
                     var d = dt_.AddDays(k);
                     string checkInInfo = "Check in" + "\n" + "Check out";
-                    string sign_ = "Signature";
+                    string signatureInfo = "Signature";
 
-                    p.Add(a, 1, checkInInfo, style_.Center, sign_, style_.Center);
+                    p.Add(a, 1, checkInInfo, smallStyle.Center, signatureInfo, smallStyle.Center);
                     a += 2;
                 }
 
@@ -227,9 +227,9 @@ namespace Reports
                 {
                     row++;
                     string nr = cl.Number;
-                    string fname = cl.Name;
+                    string name = cl.Name;
 
-                    p.Add(0, row, nr, style.Center, fname, style.Center);
+                    p.Add(0, row, nr, style.Center, name, style.Center);
 
                     a = 2;
                     for (int k = 0; k <= 4; k++)
@@ -241,19 +241,19 @@ namespace Reports
                                 p.Add(a + 1, row, "____________\n   ", style.Center);
                                 break;
                             default:
-                                string checkIn_ = " ";
+                                string checkInOut = " ";
                                 PrintService.Common.Img outImage = null;
                                 var datum = dt_.AddDays(k);
 
                                 if (checkIn[cl.ClientId].ContainsKey(datum))
-                                    checkIn_ = checkIn[cl.ClientId][datum].DateRec.ToString("T", System.Globalization.CultureInfo.CreateSpecificCulture("hr-HR"));
+                                    checkInOut = checkIn[cl.ClientId][datum].DateRec.ToString("T", System.Globalization.CultureInfo.CreateSpecificCulture("hr-HR"));
 
                                 if (signs[cl.ClientId].ContainsKey(datum))
                                 {
-                                    checkIn_ += "\n" + signs[cl.ClientId][datum].DateRec.ToString("T", System.Globalization.CultureInfo.CreateSpecificCulture("hr-HR"));
+                                    checkInOut += "\n" + signs[cl.ClientId][datum].DateRec.ToString("T", System.Globalization.CultureInfo.CreateSpecificCulture("hr-HR"));
                                     OutSignature = signs[cl.ClientId][datum].Signature;
 
-                                    p.Add(a, row, checkIn_, style_);
+                                    p.Add(a, row, checkInOut, smallStyle);
 
                                     Image signature = OutImage;
                                     if (signature != null)
@@ -271,7 +271,7 @@ namespace Reports
                                 }
                                 else
                                 {
-                                    p.Add(a, row, checkIn_, style_, " ");
+                                    p.Add(a, row, checkInOut, smallStyle, " ");
                                     p.Add(a + 1, row, " ");
                                 }
                                 break;
