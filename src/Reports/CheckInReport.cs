@@ -87,16 +87,16 @@ namespace Reports
             table.margin = 0;
             RectangleF bbox = new RectangleF();
 
-            float used_ = 0f;
+            float usedHeight = 0f;
 
             #region Header
             RepTable.Table t = table.AddObjectRow(0, table.Rows.Count, new object[] { Company.Name.ToUpper(), "fontFamily:Arial;fontSize:14;fontStyle:bold" }, e.Graphics);
             t.Rows[0].AdjustHeightByCell(1, e.Graphics);
             t.Rows[0].Height = t.Rows[0].Height + rowHeight;
 
-            used_ += t.Rows[0].Height;
+            usedHeight += t.Rows[0].Height;
 
-            float max_height_ = page.Height - used_ - rowHeight;
+            float maxHeight = page.Height - usedHeight - rowHeight;
             #endregion
 
             t = table.AddTable(0, table.Rows.Count, 18, 2);
@@ -130,11 +130,11 @@ namespace Reports
 
             t.Rows[0].Height = rowHeight;
             t.Rows[1].Height = rowHeight;
-            max_height_ -= 2 * rowHeight;
+            maxHeight -= 2 * rowHeight;
             #endregion
 
             #region Clients
-            int maxCount = (int)(max_height_ / rowHeight);
+            int maxCount = (int)(maxHeight / rowHeight);
             while (maxCount > 0 && currentClient < clients_.Count)
             {
                 int row = t.Rows.Count;
