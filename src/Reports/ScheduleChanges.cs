@@ -98,12 +98,12 @@ namespace Reports
 				// header
 				recs.Add(new List<string>(new string[]{"", "Date", "Frequency", " ", "Sun", "Mon", "Tue", "Wed", "Thu", "Fri", "Sat"}));
 
-				Int32 pp=0;
+				Int32 number=0;
 				while(recs.Count<21)
 				{
-					pp++;
+					number++;
 					List<string> rec = new List<string>();
-					rec.Add(pp.ToString());
+					rec.Add(number.ToString());
 					rec.AddRange(new string[]{" ", " ", " x Week", " ", " ", " ", " ", " ", " ", " "});
 					recs.Add(rec);
 				}
