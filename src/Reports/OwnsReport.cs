@@ -21,16 +21,16 @@ namespace Reports
             return PreloadData(conn, Filter.Day.Date, Filter.Groups);
         }
 
-        public bool PreloadData(IDbConnection conn, DateTime date, uint[] gr)
+        public bool PreloadData(IDbConnection conn, DateTime date, uint[] groups)
         {
             rep_ = new OwnsStatisticReport();
             rep_.Landscape = true;
 
             rep_.groupText_ = "";
-            if (gr.Length == 0)
+            if (groups.Length == 0)
                 rep_.groupText_ = "All Groups";
             else
-                foreach (uint g in gr)
+                foreach (uint g in groups)
                 {
                     if (rep_.groupText_.Length > 0) rep_.groupText_ += ", ";
                     rep_.groupText_ += GroupFacade.FindName(g);
@@ -45,10 +45,10 @@ namespace Reports
             rep_.clients_.Clear();
             foreach (ClientOld c in cls)
             {
-                if (gr.Length == 0)
+                if (groups.Length == 0)
                     rep_.clients_.Add(c);
                 else
-                    foreach (uint g in gr)
+                    foreach (uint g in groups)
                     {
                         if (c.InGroup(g, rep_.dt_))
                         {
