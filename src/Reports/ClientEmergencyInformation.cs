@@ -67,7 +67,7 @@ namespace Reports
 			table.Add(0, "INFORMATION", styleTitle);
 			table.Add(0, " ", "");
 			table.Add(0, " ", "");
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[6]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"CLIENT'S NAME:",
 				styleSimple,
@@ -76,7 +76,7 @@ namespace Reports
 				" ",
 				""
 			}, e.Graphics);
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[12]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"ENROLL DATE:",
 				styleSimple,
@@ -95,7 +95,7 @@ namespace Reports
 			{
 				subTable.Columns[j].AdjustWidthByCell(0, e.Graphics);
 			}
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[26]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"AGE: ",
 				styleSimple,
@@ -130,7 +130,7 @@ namespace Reports
 			}
 			OperationOld eligibility = client_.EligibilityOperation(DateTime.Now.Date);
 			DTime immunizationDate = client_.getDate("immdate");
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[12]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"CERTIFICATE OF IMMUNIZATION:",
 				styleSimple,
@@ -149,13 +149,13 @@ namespace Reports
 			{
 				subTable.Columns[l].AdjustWidthByCell(0, e.Graphics);
 			}
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[2]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				" ",
 				""
 			}, e.Graphics);
 			subTable.bottomBorderWidth = 0.01f;
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[10]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"CLIENT'S ADDRESS:",
 				styleSimple,
@@ -175,7 +175,7 @@ namespace Reports
 					subTable.Columns[m].AdjustWidthByCell(0, e.Graphics);
 				}
 			}
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[22]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"CITY:",
 				styleSimple,
@@ -213,7 +213,7 @@ namespace Reports
 					break;
 				}
 			}
-			string[] birthRowTexts = new string[5]
+			string[] birthRowTexts = new string[]
 			{
 				"DATE OF BIRTH:",
 				DTime.ToMMddyyyy(client_.getDate("DBirth")),
@@ -231,14 +231,14 @@ namespace Reports
 				subTable.Columns[col].AdjustWidthByCell(row, e.Graphics);
 			}
 			subTable.Columns[2].Width = 1f;
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[2]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				" ",
 				""
 			}, e.Graphics);
 			subTable.bottomBorderWidth = 0.01f;
 			table.Add(0, " ", "");
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[6]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"ALLERGIES:",
 				styleSimple,
@@ -270,7 +270,7 @@ namespace Reports
 			motherWorkPhone = motherWorkPhone.Trim(' ', ',', '-', '(', ')', '[', ']');
 			emergencyPhone1 = emergencyPhone1.Trim(' ', ',', '-', '(', ')', '[', ']');
 			emergencyPhone2 = emergencyPhone2.Trim(' ', ',', '-', '(', ')', '[', ']');
-			table.AddObjectRow(0, table.Rows.Count, new object[8]
+			table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"Father:",
 				styleSimple,
@@ -281,7 +281,7 @@ namespace Reports
 				client_.getString("FatherEmail"),
 				styleData
 			}, e.Graphics, true);
-			table.AddObjectRow(0, table.Rows.Count, new object[12]
+			table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"PHONE (C):",
 				styleSimple,
@@ -296,7 +296,7 @@ namespace Reports
 				fatherWorkPhone,
 				styleData
 			}, e.Graphics, true);
-			table.AddObjectRow(0, table.Rows.Count, new object[8]
+			table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"Mother:",
 				styleSimple,
@@ -307,7 +307,7 @@ namespace Reports
 				client_.getString("MotherEmail"),
 				styleData
 			}, e.Graphics, true);
-			table.AddObjectRow(0, table.Rows.Count, new object[12]
+			table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"PHONE (C):",
 				styleSimple,
@@ -322,7 +322,7 @@ namespace Reports
 				motherWorkPhone,
 				styleData
 			}, e.Graphics, true);
-			table.AddObjectRow(0, table.Rows.Count, new object[12]
+			table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"NAME:",
 				styleSimple,
@@ -337,7 +337,7 @@ namespace Reports
 				client_.getString("EmEmail1"),
 				styleData
 			}, e.Graphics, true);
-			table.AddObjectRow(0, table.Rows.Count, new object[12]
+			table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"NAME:",
 				styleSimple,
@@ -353,7 +353,7 @@ namespace Reports
 				styleData
 			}, e.Graphics, true);
 			table.Add(0, " ", "");
-			subTable = table.AddObjectRow(0, table.Rows.Count, new object[4]
+			subTable = table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"Child's Living Arrangements:",
 				styleSimple,
@@ -361,12 +361,12 @@ namespace Reports
 				styleData
 			}, e.Graphics);
 			table.Add(0, " ", "");
-			table.AddObjectRow(0, table.Rows.Count, new object[2]
+			table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"INFORMATION UPDATES/REVIEWS:",
 				styleData + ";align:center"
 			}, e.Graphics);
-			table.AddObjectRow(0, table.Rows.Count, new object[8]
+			table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"_______________",
 				styleData,

@@ -73,7 +73,7 @@ namespace Reports
 			table.Width = page.Width;
 			table.margin = 0f;
 			RectangleF layoutRectangle = default(RectangleF);
-			table.AddObjectRow(0, table.Rows.Count, new object[4]
+			table.AddObjectRow(0, table.Rows.Count, new object[]
 			{
 				"CERTIFICATE OF IMMUNIZATION REPORT on " + DTime.ToMMddyyyy(DateTime.Now.Date),
 				styleBold,
