@@ -6,7 +6,7 @@ using System.Text;
 // Static utility class for working and parsing strings
 public class Str
 {
-    public static string UTF64Encode(string s)
+    public static string Base64Encode(string s)
     {
         if (s != null && s.Length > 0)
         {
@@ -16,7 +16,7 @@ public class Str
         return "";
     }
 
-    public static string UTF64Decode(string s)
+    public static string Base64Decode(string s)
     {
         if(s != null && s.Length > 0)
         {

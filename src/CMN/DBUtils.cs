@@ -14,7 +14,7 @@ namespace CMN
         // the value after 'access=': base64 of "server;user;password"
         public static string[] AccessString(string value)
         {
-            return Str.UTF64Decode(value.Trim()).Split(';');
+            return Str.Base64Decode(value.Trim()).Split(';');
         }
     }
 }

@@ -14,7 +14,7 @@ namespace ChildCare.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "childcare-start"), cwd = Environment.CurrentDirectory;
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "config.cfg"), "access=" + Str.UTF64Encode("localhost;childcare;childcare") + "\ndatabase=childcare_test\nVisitedBGColor=#102030\n");
+            File.WriteAllText(Path.Combine(dir, "config.cfg"), "access=" + Str.Base64Encode("localhost;childcare;childcare") + "\ndatabase=childcare_test\nVisitedBGColor=#102030\n");
             File.WriteAllText(Path.Combine(dir, "settings.xml"), "<Settings><Company id=\"other\" name=\"Other\" /><Company id=\"childcare_test\" name=\"Test Center\" phone=\"555\" /></Settings>");
             try
             {

@@ -157,7 +157,7 @@ namespace ChildCare.Tests
             Assert.False(DTime.IsBetween(Mon, Mon.AddDays(1), null));
             Assert.True(DTime.HasIntersection(Mon, Mon.AddDays(6), Mon.AddDays(6), null));
             Assert.False(DTime.HasIntersection(Mon, Mon.AddDays(6), Mon.AddDays(7), null));
-            Assert.Equal(new[] { "h", "u", "p=w" }, CMN.DBAccessConfig.AccessString(Str.UTF64Encode("h;u;p=w")));
+            Assert.Equal(new[] { "h", "u", "p=w" }, CMN.DBAccessConfig.AccessString(Str.Base64Encode("h;u;p=w")));
         }
     }
 }
