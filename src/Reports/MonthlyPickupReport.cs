@@ -138,7 +138,7 @@ namespace Reports
 				t.Append( new object[] { "Day", cs.Center, "Weekday", cs.Center, "Sign out", cs.Center, "Parent/Guardian", cs.Center, "Relationship", cs.Center } );
                 if (NeedSign)
                 {
-                    t.Add(notT: 5, r: 0,items: new object[] { "Signature", cs.Center });
+                    t.Add(column: 5, row: 0,items: new object[] { "Signature", cs.Center });
                 }
 				int row = 0;
 				t.SetColumnWidth(Table.Column.SizePolicy.FreeSpace);
@@ -150,7 +150,7 @@ namespace Reports
 				foreach (var l in part)
 				{
 					row++;
-					t.Add(notT: 0, r: row, items: new object[] { l.Day, money.Center, l.Weekday, money.Center, l.SignOut, 
+					t.Add(column: 0, row: row, items: new object[] { l.Day, money.Center, l.Weekday, money.Center, l.SignOut, 
                         money.Center, l.Name, money.Center, l.Relationship, money.Center});
                     if (NeedSign)
                     {
@@ -327,7 +327,7 @@ namespace Reports
                 t.Append(new object[] { "Day", cs.Center, "Weekday", cs.Center, "Sign In", cs.Center, "Parent/Guardian", cs.Center, "Relationship", cs.Center });
                 if (NeedSign)
                 {
-                    t.Add(notT: 5, r: 0, items: new object[] { "Signature", cs.Center });
+                    t.Add(column: 5, row: 0, items: new object[] { "Signature", cs.Center });
                 }
                 int row = 0;
                 t.SetColumnWidth(Table.Column.SizePolicy.FreeSpace);
@@ -339,7 +339,7 @@ namespace Reports
                 foreach (var l in part)
                 {
                     row++;
-                    t.Add(notT: 0, r: row, items: new object[] { l.Day, money.Center, l.Weekday, money.Center, l.SignOut,
+                    t.Add(column: 0, row: row, items: new object[] { l.Day, money.Center, l.Weekday, money.Center, l.SignOut,
                         money.Center, l.Name, money.Center, l.Relationship, money.Center});
                     if (NeedSign)
                     {

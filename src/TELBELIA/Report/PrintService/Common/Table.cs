@@ -60,10 +60,10 @@ namespace TELBELIA.Report.PrintService.Common
             return t;
         }
 
-        // items from column notT on: each text (bool: a check box, Img, Table) may be followed by its Style, its column's SizePolicy and its column span
-        public void Add(int notT, int r, params object[] items)
+        // items from column `column` on: each text (bool: a check box, Img, Table) may be followed by its Style, its column's SizePolicy and its column span
+        public void Add(int column, int row, params object[] items)
         {
-            int col = notT - 1;
+            int col = column - 1;
             Item last = null;
             foreach (object o in items)
             {
@@ -74,13 +74,13 @@ namespace TELBELIA.Report.PrintService.Common
                 else if (o is int)
                 {
                     last.ColSpan = (int)o;
-                    Put(col, r, last);
+                    Put(col, row, last);
                 }
                 else
                 {
                     col += last == null ? 1 : last.ColSpan;
                     last = o is Item ? (Item)o : o is bool ? new CheckItem((bool)o) : new TextItem(o?.ToString());
-                    Put(col, r, last);
+                    Put(col, row, last);
                 }
             }
         }
