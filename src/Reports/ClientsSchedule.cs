@@ -103,19 +103,19 @@ namespace Reports
                 scheduleTable.Add(3, i + 1, daysPerWeek, style + ";align:center");
                 for (int j = 0; j <= 6; ++j)
                 {
-                    var FV = " ";
+                    var dayText = " ";
                     
 
                     var fmt = style + ";align:center";
 
-                    if (FV.Length > 1) // more than 1
+                    if (dayText.Length > 1) // more than 1
                     {
                         fmt += ";cellBackColor:red";
                     }
                     else if (j == 0 || j == 6)
                         fmt += ";cellBackColor:pink";
 
-                    scheduleTable.Add(4 + j, i + 1, FV, fmt);
+                    scheduleTable.Add(4 + j, i + 1, dayText, fmt);
                 }
 
                 string note = "";
